@@ -2,33 +2,23 @@ using System;
 using System.Drawing.Imaging;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using BelsaTra.App;
-using BelsaTra.Program.Core;
-using BelsaTra.Program.License;
 using SolidFramework;
 using SolidFramework.Converters;
-using SolidFramework.Extractors;
-using SolidFramework.ExternalConverters.PowerPoint;
 using SolidFramework.Imaging;
 using SolidFramework.Imaging.Plumbing;
-using SolidFramework.Model.Home;
-using SolidFramework.Model.Logging;
-using SolidFramework.Model.Pdf.EditState;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Plumbing;
 using SolidFramework.Services;
-using SolidFramework.Thumbnails;
-using SolidFramework.Utilities;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
-using Misc = BelsaTra.Program.Core.Misc;
 using MouseButtons = System.Windows.Forms.MouseButtons;
-using Pdf = SolidFramework.Converters.Pdf;
 using Timer = System.Windows.Forms.Timer;
 using Utilities = SolidFramework.Plumbing.Utilities;
 
@@ -115,6 +105,47 @@ namespace BelsaTra.Program
             /// </summary>
             CAPTUREBLT = 0x40000000
         }
+
+        private const int WM_MOUSELEAVE = 0x02A3;
+
+        [DllImport("user32.dll")]
+        private static extern bool OpenClipboard(IntPtr hWndNewOwner);
+
+        [DllImport("user32.dll")]
+        private static extern bool EmptyClipboard();
+
+        [DllImport("user32.dll")]
+        private static extern bool CloseClipboard();
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr SetClipboardData(uint uFormat, IntPtr hMem);
+
+        [DllImport("user32.dll")]
+        private static extern uint RegisterClipboardFormatA(string lpszFormat);
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
+
+        [DllImport("kernel32.dll")]
+        private static extern IntPtr GlobalAlloc(GlobalMemoryFlags uFlags, uint dwBytes);
+
+        [DllImport("kernel32.dll")]
+        private static extern IntPtr GlobalLock(IntPtr hMem);
+
+        [DllImport("kernel32.dll")]
+        private static extern bool GlobalUnlock(IntPtr hMem);
+
+        [DllImport("gdi32.dll")]
+        private static extern IntPtr CreateCompatibleDC(IntPtr hdc);
+
+        [DllImport("gdi32.dll")]
+        private static extern IntPtr CreateCompatibleBitmap(IntPtr hdc, int nWidth, int nHeight);
+
+        [DllImport("gdi32.dll")]
+        private static extern IntPtr SelectObject(IntPtr hdc, IntPtr hgdiobj);
+
+        [DllImport("gdi32.dll")]
+        private static extern bool BitBlt(IntPtr hdc, int nXDest, int nYDest, int nWidth, int nHeight, IntPtr hdcSrc, int nXSrc, int nYSrc, TernaryRasterOperations dwRop);
 
         void surrogateScanToPDFOptionsLauncherButton_Click(object sender, EventArgs e)
         {

@@ -7,16 +7,11 @@ using System.Security;
 using SolidFramework;
 using SolidFramework.Forms;
 using SolidFramework.Plumbing;
-using SolidFramework.Applications;
-using StartupControl;
 using SolidFramework.Converters.Plumbing;
 using SolidFramework.Converters;
-using SolidDialogs;
-using SolidOutlook.Forms;
 using SolidFramework.Imaging;
 using System.Linq;
 using SolidFramework.Services;
-using SolidFramework.Services.Plumbing;
 
 
 

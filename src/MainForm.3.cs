@@ -15,16 +15,13 @@ namespace BelsaTra.Program
     using SolidFramework.Forms;
     using SolidFramework.Imaging;
     using SolidFramework.Imaging.Plumbing;
-    using SolidFramework.Interop;
     using SolidFramework.Model.Pdf.Pages;
     using SolidFramework.Pdf;
-    using SolidFramework.Pdf.Plumbing;
     using SolidFramework.Pdf.Transformers;
     using SolidFramework.Plumbing;
 
     using App = BelsaTra.App;
     using Options = BelsaTra.App.Options;
-    using Properties = BelsaTra.Program.Properties;
 
     public partial class MainForm : RibbonForm
     {

@@ -5,12 +5,8 @@ using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 using SolidFramework.Forms;
 using SolidFramework.Plumbing;
-using SolidFramework.Ribbon.Plumbing;
-using SolidFramework.Utilities;
 
-using BelsaTra.App.Plumbing;
 using BelsaTra.App.Forms;
-using BelsaTra.App.Utilities;
 
 using System;
 using System.Drawing;

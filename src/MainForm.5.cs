@@ -12,21 +12,14 @@ using System.Text;
 using System.Windows.Forms;
 
 using Plumbing = SolidFramework.Plumbing;
-using Viewer = SolidFramework.Plumbing.Viewer;
-using Dialogs = SolidFramework.Plumbing.Dialogs;
-using Printing = SolidFramework.Printing;
 using Model = SolidFramework.Model;
-using SolidFramework.Printing;
-using PdfMargins = SolidFramework.Plumbing.PdfMargins;
 using SolidFramework.Plumbing;
 using SolidFramework.Forms;
 using SolidFramework.Services;
-using SolidFramework.Services.Plumbing;
 using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 
 using BelsaTra.App.Options;
-using BelsaTra.App.ServicesOrPieces;
 
 using Syncfusion.Windows.Forms.Tools;
 using Syncfusion.Windows.Forms;

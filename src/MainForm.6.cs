@@ -6,25 +6,20 @@ using System.IO;
 using System.Windows.Forms;
 
 using BelsaTra.App;
-using BelsaTra.App.MRU;
 using BelsaTra.App.Options;
 using SolidFramework;
-using SolidFramework.Analytics;
 using SolidFramework.Converters;
+using SolidFramework.Converters.Plumbing;
 using SolidFramework.Forms;
 using SolidFramework.Imaging;
-using SolidFramework.Imaging.Scanners;
 using SolidFramework.Model.Pdf;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Model.Pdf.Pages.Plumbing;
 using SolidFramework.Pdf;
-using SolidFramework.Pdf.Converters;
-using SolidFramework.Pdf.Converters.Plumbing;
 using SolidFramework.Plumbing;
 using SolidFramework.Services;
-using SolidFramework.Services.Plumbing;
-using SolidFramework.Views;
 using Syncfusion.Windows.Forms.Tools;
+using strings = BelsaTra.Program.global;
 
 namespace BelsaTra.Program
 {

@@ -718,7 +718,7 @@ namespace BelsaTra.Program
         {
             SolidOpenFileDialog openFileDialog = new SolidOpenFileDialog(this);
             
-            openFileDialog.Filter = Application.ImportImageFilter;
+            openFileDialog.Filter = global.ImportImageFilter;
             openFileDialog.Multiselect = true;
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {

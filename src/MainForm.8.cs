@@ -12,7 +12,6 @@ using SolidFramework.Imaging;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Plumbing;
 using SolidFramework.Services;
-using SolidFramework.Services.Plumbing;
 using BelsaTra.App;
 using BelsaTra.App.Options;
 

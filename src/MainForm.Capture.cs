@@ -12,13 +12,12 @@ using SolidFramework.Imaging;
 using SolidFramework.Model.Pdf.Pages;
 using SolidFramework.Model.Pdf.Pages.Plumbing;
 using SolidFramework.Pdf;
-using SolidFramework.Pdf.Plumbing;
 using SolidFramework.Plumbing;
 using Syncfusion.Windows.Forms.Tools;
+using Strings = BelsaTra.Program.global;
 using Syncfusion.Windows.Forms.Tools.Enums;
 using Syncfusion.Windows.Forms.Tools.XPMenus;
 using System.IO;
-using SolidFramework.Twain;
 
 namespace BelsaTra.Program
 {
@@ -85,7 +84,7 @@ namespace BelsaTra.Program
             // touching the viewer again.
             while (t.IsAlive)
             {
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(10);
             }
 

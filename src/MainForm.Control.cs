@@ -12,8 +12,6 @@ namespace BelsaTra.Program
 	using Syncfusion.Windows.Forms.Tools;
 	using Syncfusion.Windows.Forms.Grid;
 	using Syncfusion.Windows.Forms;
-    using BelsaTra.App.Home;
-    using BelsaTra.App.Dialogs;
 
   	public partial class MainForm : RibbonForm
     {

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using SolidFramework;
 using SolidFramework.Forms;
 using SolidFramework.Plumbing;
-using BelsaTra.App.Dialogs;
 using BelsaTra.App.Options;
 using BelsaTra.App;
 using SolidFramework.Converters.Plumbing;
@@ -221,7 +220,7 @@ namespace BelsaTra.Program
         private void DoConvertButton()
         {
             // Nothing changes unless the user actually opened files.
-            var success = OpenPDFFiles(singleFormatConvert: false);
+            var success = OpenPDFFiles(multiple: false);
             if (success != System.Windows.Forms.DialogResult.OK)
             {
                 return;
@@ -303,7 +302,7 @@ namespace BelsaTra.Program
             IList<string> histories = mruManager.GetList(10, OptionsStorage.Current.MRUList, currentPath);
             // The recent list is shown only in the Editor mode, and not when the window shows
             // thumbnails only.
-            if (histories.Count > 0 && OfficeCalledType == DescriptiveCommandLine.OfficeCalledType.Editor && !ThumbnailsOnly)
+            if (histories.Count > 0 && OfficeCalledType == OfficeCalledType.None && !ThumbnailsOnly)
             {
                 var label = new ToolStripLabel();
                 label.Text = global.Recent_Documents;
@@ -421,7 +420,7 @@ namespace BelsaTra.Program
                 menu.Items.Insert(0, toolStripMenuItemConvert);
             }
 
-            if (OfficeCalledType == DescriptiveCommandLine.OfficeCalledType.Editor)
+            if (OfficeCalledType == OfficeCalledType.None)
             {
                 var toolStripMenuItemCopy = new System.Windows.Forms.ToolStripMenuItem();
                 toolStripMenuItemCopy.Name = "myCopyStripMenuItem";
@@ -559,17 +558,17 @@ namespace BelsaTra.Program
             // first.
             while (t.IsAlive)
             {
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(10);
             }
             // After a cancel the current file is closed, and the user is asked whether to save.
             if (this.extractProgress.Cancelled)
             {
-                CloseFile(askToSave: true);
+                CloseFile(wasCancelled: false);
             }
             pdfViewer1.Silent = false;
             EnableCommands();
-            PopUIUpdate(preserveSilence: true);
+            PopUIUpdate(update: true);
         }
 
         /// <summary>
@@ -592,7 +591,7 @@ namespace BelsaTra.Program
         {
             DisableCommands();
             // Only the selected pages are converted, using the single-format path.
-            DoConvert(allPages: false, singleFormatConvert: true);
+            DoConvert(batchMode: false, selection: true);
             EnableCommands();
         }
 

@@ -9,10 +9,8 @@ using SolidFramework;
 using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 using SolidFramework.Forms;
-using SolidFramework.Interop;
 using SolidFramework.Model.Pdf.Pages.Plumbing;
 using SolidFramework.Pdf;
-using SolidFramework.Pdf.Plumbing;
 using SolidFramework.Pdf.Transformers;
 
 using BelsaTra.App;
