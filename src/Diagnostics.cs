@@ -17,6 +17,7 @@ namespace BelsaTra.Program
         public Diagnostics(ref BelsaTra.App.Application app, ref Capabilities capabilities)
         {
             this.app = app;
+            Capabilities features = capabilities;
             Text = app.ProductName;
             Icon = Properties.Resources.appicon;
             ClientSize = new System.Drawing.Size(520, 420);
@@ -33,7 +34,7 @@ namespace BelsaTra.Program
                 "Licensed: " + app.VerifyUser(),
                 "Edition: " + capabilities.SolidApplication,
                 "Features on: " + string.Join(", ", Array.ConvertAll(
-                    Array.FindAll(typeof(BelsaTra.App.Capabilities).GetProperties(), p => p.PropertyType == typeof(bool) && (bool)p.GetValue(capabilities)),
+                    Array.FindAll(typeof(BelsaTra.App.Capabilities).GetProperties(), p => p.PropertyType == typeof(bool) && (bool)p.GetValue(features)),
                     p => p.Name))
             };
 

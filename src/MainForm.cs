@@ -93,7 +93,7 @@ namespace BelsaTra.Program
 		private ProgressForm batchProgress;
 		private ProgressForm combineProgress;
 		private ProgressForm extractProgress;
-		private List<string> combinePaths;
+		private IList<string> combinePaths;
 		private Dictionary<string, ConversionStatus> combineResults;
 
 		/// <summary>
@@ -137,6 +137,7 @@ namespace BelsaTra.Program
 
 			PreInitialize();
 			InitializeComponent();
+			ribbonControlAdv1.SendToBack();
 
 			app = BelsaTra.App.Application.Instance;
 			myLanguage = OptionsStorage.Current.LanguageCode;
@@ -256,6 +257,14 @@ namespace BelsaTra.Program
 			ToolStripMenuItem menuItem = item as ToolStripMenuItem;
 			if (menuItem != null)
 				menuItem.ShortcutKeys = keys;
+		}
+
+		private void ribbonControlAdv1_BeforeContextMenuOpen(object sender, CancelEventArgs e)
+		{
+		}
+
+		private void ribbonControlAdv1_BeforeCustomizeDropDownPopup(object sender, CancelEventArgs e)
+		{
 		}
 
 		private void MainForm_ResizeEnd(object sender, EventArgs e)

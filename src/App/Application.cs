@@ -55,6 +55,11 @@ namespace BelsaTra.App
             get { return AppDataStorage.Current; }
         }
 
+        public string LogPath
+        {
+            get { return Path.Combine(UserPath, ProductName + ".log"); }
+        }
+
         public string LicensePath
         {
             get { return Path.Combine(UserPath, "license.dat"); }
@@ -80,7 +85,7 @@ namespace BelsaTra.App
         {
             if (AppData.EnableLogging)
             {
-                Logging.Instance.Enable(Path.Combine(UserPath, ProductName + ".log"));
+                Logging.Instance.Enable(LogPath);
                 Logging.Instance.WriteLine(ProductName + " " + CompleteVersion + ": logging on");
             }
             else

@@ -22,7 +22,7 @@ namespace BelsaTra.App
         private Form mainForm;
         private List<Component> extra = new List<Component>();
         private bool autoExecDone;
-        private Timer timer;
+        private bool scheduled;
         private string file;
         private List<KeyValuePair<int, string>> steps;
         private int next;
@@ -72,10 +72,6 @@ namespace BelsaTra.App
         public void OfferExit()
         {
             steps = null;
-            if (timer != null)
-            {
-                timer.Stop();
-            }
             IsActive = false;
         }
 
@@ -95,24 +91,21 @@ namespace BelsaTra.App
 
         private void Schedule(int delay)
         {
-            if (steps == null)
+            if (steps == null || scheduled)
             {
                 return;
             }
-            if (timer == null)
+            // A fresh timer each time: a timer does not tick again while its own Tick handler
+            // (which may be inside a modal dialog) is running.
+            scheduled = true;
+            Timer timer = new Timer { Interval = delay };
+            timer.Tick += (s, e) =>
             {
-                timer = new Timer();
-                timer.Tick += (s, e) =>
-                {
-                    timer.Stop();
-                    Step();
-                };
-            }
-            if (!timer.Enabled)
-            {
-                timer.Interval = delay;
-                timer.Start();
-            }
+                timer.Stop();
+                scheduled = false;
+                Step();
+            };
+            timer.Start();
         }
 
         private void Step()

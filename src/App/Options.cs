@@ -62,7 +62,12 @@ namespace BelsaTra.App.Options
 
         public static OptionsStorage Current
         {
-            get { return current ?? (current = Load<OptionsStorage>("options.txt")); }
+            get { return current ?? (current = Load<OptionsStorage>(Path.GetFileName(FilePath))); }
+        }
+
+        public static string FilePath
+        {
+            get { return Path.Combine(Application.Instance.UserPath, "options.txt"); }
         }
 
         /// <summary>

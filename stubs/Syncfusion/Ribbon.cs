@@ -146,6 +146,17 @@ namespace Syncfusion.Windows.Forms.Tools
         {
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (ToolStripTabItem tab in tabs.Items.OfType<ToolStripTabItem>().ToList())
+                    tab.Panel.Dispose();
+                OfficeMenu.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         void UpdateMenuButton()
         {
             // With neither text nor image the button would vanish, so it falls back to "File".
@@ -167,7 +178,7 @@ namespace Syncfusion.Windows.Forms.Tools
 
         protected override void OnLayout(LayoutEventArgs e)
         {
-            int top = tabs.GetPreferredSize(Size.Empty).Height;
+            int top = Stack.Measure(tabs, false).Height;
             tabs.SetBounds(0, 0, Width, top);
             int height = top;
             if (selected != null)
@@ -243,15 +254,16 @@ namespace Syncfusion.Windows.Forms.Tools
     // The file menu: the main commands on the left, the AuxItems (recent files) on the right.
     public class OfficeMenu : ToolStripDropDown
     {
-        readonly ToolStrip aux = NewStrip();
+        readonly ToolStrip aux = Stack.Vertical(new Padding(2));
         readonly System.Windows.Forms.Panel body = new System.Windows.Forms.Panel();
         readonly ToolStripControlHost host;
 
         public OfficeMenu()
         {
-            MainPanel = NewStrip();
-            MainPanel.ItemClicked += (s, e) => Close(ToolStripDropDownCloseReason.ItemClicked);
-            aux.ItemClicked += (s, e) => Close(ToolStripDropDownCloseReason.ItemClicked);
+            MainPanel = Stack.Vertical(new Padding(2));
+            // Any click on an item closes the menu, PerformClick included.
+            MainPanel.ItemAdded += (s, e) => e.Item.Click += (o, a) => Close(ToolStripDropDownCloseReason.ItemClicked);
+            aux.ItemAdded += (s, e) => e.Item.Click += (o, a) => Close(ToolStripDropDownCloseReason.ItemClicked);
             body.Controls.Add(MainPanel);
             body.Controls.Add(aux);
             host = new ToolStripControlHost(body) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
@@ -263,24 +275,11 @@ namespace Syncfusion.Windows.Forms.Tools
         public ToolStripItemCollection MainItems => MainPanel.Items;
         public ToolStripItemCollection AuxItems => aux.Items;
 
-        static ToolStrip NewStrip()
-        {
-            return new ToolStrip
-            {
-                AutoSize = false,
-                Dock = DockStyle.None,
-                GripStyle = ToolStripGripStyle.Hidden,
-                LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow,
-                CanOverflow = false,
-                Padding = new Padding(2)
-            };
-        }
-
         protected override void OnOpening(CancelEventArgs e)
         {
             base.OnOpening(e);
-            Size main = MainPanel.GetPreferredSize(Size.Empty);
-            Size more = aux.Items.Count > 0 ? aux.GetPreferredSize(Size.Empty) : Size.Empty;
+            Size main = Stack.Measure(MainPanel, true);
+            Size more = aux.Items.Count > 0 ? Stack.Measure(aux, true) : Size.Empty;
             main.Width = Math.Max(main.Width, MainPanel.MinimumSize.Width);
             int height = Math.Max(main.Height, more.Height);
             MainPanel.SetBounds(0, 0, main.Width, height);
@@ -329,7 +328,7 @@ namespace Syncfusion.Windows.Forms.Tools
 
         public override Size GetPreferredSize(Size proposedSize)
         {
-            Size size = base.GetPreferredSize(proposedSize);
+            Size size = Stack.Measure(this, false);
             if (showCaption)
                 size.Width = Math.Max(size.Width, TextRenderer.MeasureText(Text, Font).Width + 30);
             return size;
@@ -352,6 +351,9 @@ namespace Syncfusion.Windows.Forms.Tools
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
+            foreach (ToolStripItem item in Items)
+                if (item is ToolStripPanelItem panel)
+                    panel.Control.Bounds = panel.Bounds;
             if (Parent != null && Width != GetPreferredSize(Size.Empty).Width)
                 Parent.PerformLayout();
         }
@@ -403,21 +405,20 @@ namespace Syncfusion.Windows.Forms.Tools
     public class ToolStripPanelItem : ToolStripControlHost
     {
         public ToolStripPanelItem()
-            : base(new ToolStrip
-            {
-                AutoSize = false,
-                Dock = DockStyle.None,
-                GripStyle = ToolStripGripStyle.Hidden,
-                LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow,
-                CanOverflow = false,
-                Padding = Padding.Empty,
-                Renderer = new GroupRenderer()
-            })
+            : base(Stack.Vertical(Padding.Empty))
         {
+            Strip.Renderer = new GroupRenderer();
+            ControlAlign = ContentAlignment.TopLeft;
+            // The group is laid out again when the items shown change the column's size.
+            Size last = Size.Empty;
             Strip.Layout += (s, e) =>
             {
-                if (Owner != null && Size != GetPreferredSize(Size.Empty))
+                Size size = GetPreferredSize(Size.Empty);
+                if (size != last && Owner != null)
+                {
+                    last = size;
                     Owner.PerformLayout();
+                }
             };
         }
 
@@ -433,7 +434,14 @@ namespace Syncfusion.Windows.Forms.Tools
 
         public override Size GetPreferredSize(Size constrainingSize)
         {
-            return Strip.GetPreferredSize(Size.Empty) + Padding.Size;
+            return Stack.Measure(Strip, true);
+        }
+
+        protected override void OnBoundsChanged()
+        {
+            base.OnBoundsChanged();
+            if (Parent != null)
+                Control.Bounds = Bounds;
         }
     }
 
@@ -482,6 +490,45 @@ namespace Syncfusion.Windows.Forms.Tools
                 foreach (ToolStripItem item in Owner.Items)
                     if (item != this && item is ToolStripRadioButton radio)
                         radio.Checked = false;
+        }
+    }
+
+    // Item stacks measured and laid out the same way on .NET and Mono: Mono's ToolStrip
+    // preferred height grows with the current height, and it skips laying out a vertical
+    // strip while that is hidden, so the strips are laid out again once shown.
+    static class Stack
+    {
+        internal static ToolStrip Vertical(Padding padding)
+        {
+            var strip = new ToolStrip
+            {
+                AutoSize = false,
+                Dock = DockStyle.None,
+                GripStyle = ToolStripGripStyle.Hidden,
+                LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow,
+                CanOverflow = false,
+                Padding = padding
+            };
+            strip.VisibleChanged += (s, e) =>
+            {
+                if (strip.Visible)
+                    strip.PerformLayout();
+            };
+            return strip;
+        }
+
+        internal static Size Measure(ToolStrip strip, bool vertical)
+        {
+            int width = 0, height = 0;
+            foreach (ToolStripItem item in strip.Items)
+            {
+                if (!item.Available)
+                    continue;
+                Size s = item.GetPreferredSize(Size.Empty) + item.Margin.Size;
+                width = vertical ? Math.Max(width, s.Width) : width + s.Width;
+                height = vertical ? height + s.Height : Math.Max(height, s.Height);
+            }
+            return new Size(width + 2, height + 2) + strip.Padding.Size;
         }
     }
 

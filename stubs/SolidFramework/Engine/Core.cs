@@ -192,7 +192,7 @@ namespace SolidFramework
 
         public void Dispose()
         {
-            if (held)
+            if (held && Monitor.IsEntered(Gate))
             {
                 held = false;
                 Monitor.Exit(Gate);

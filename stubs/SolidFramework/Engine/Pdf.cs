@@ -237,7 +237,7 @@ namespace SolidFramework.Pdf
     {
         public string OpenPassword { get; set; }
 
-        public string PermissionsPassword { get; set; }
+        public string OwnerPassword { get; set; }
 
         public AccessPermissions Permissions { get; set; }
 
@@ -327,9 +327,9 @@ namespace SolidFramework.Pdf
         private void ReadState()
         {
             catalog = new Catalog(this);
-            foreach (NameToken key in pig.Structure.Catalog.CatalogDictionary.Data.Keys.Select(k => NameToken.Create(k)))
+            foreach (string key in pig.Structure.Catalog.CatalogDictionary.Data.Keys)
             {
-                catalog[key.Data] = new PdfNull(this);
+                catalog[key] = new PdfNull(this);
             }
             var info = pig.Information;
             Info = new PdfInfo

@@ -2,7 +2,6 @@
 // dialogs and progress form built on plain Windows Forms. No page rendering; PDFs go through PdfPig.
 using System;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 using SolidFramework.Services;
 
@@ -153,8 +152,8 @@ namespace SolidFramework.Forms
 
     /// <summary>
     /// A modal progress window with a Cancel button. It closes when Finished() is called (from any
-    /// thread, also before it is shown) or, when watching a JobProcessor, once the processor is no
-    /// longer Running.
+    /// thread, also before it is shown) or, when watching a JobProcessor, once every submitted job
+    /// has completed. Cancel cancels the processor's jobs.
     /// </summary>
     public class ProgressForm : Form
     {
@@ -162,7 +161,6 @@ namespace SolidFramework.Forms
         private readonly Label label = new Label { Dock = DockStyle.Top, Height = 24, TextAlign = ContentAlignment.MiddleLeft };
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
         private JobProcessor jobs;
-        private int completed;
         private volatile bool finished;
         private volatile int maximum = 100, position;
 
@@ -176,7 +174,12 @@ namespace SolidFramework.Forms
             ClientSize = new Size(360, 100);
             Padding = new Padding(10);
             var cancel = new Button { Text = "Cancel", Name = "ButtonCancel", Dock = DockStyle.Bottom };
-            cancel.Click += (s, e) => { Cancelled = true; finished = true; };
+            cancel.Click += (s, e) =>
+            {
+                Cancelled = true;
+                finished = true;
+                jobs?.Cancel();
+            };
             Controls.Add(cancel);
             Controls.Add(bar);
             Controls.Add(label);
@@ -190,7 +193,6 @@ namespace SolidFramework.Forms
         public void SetProgressByMultipleJobs(JobProcessor processor)
         {
             jobs = processor;
-            processor.JobCompletedEvent += (s, e) => Interlocked.Increment(ref completed);
         }
 
         public void Finished()
@@ -239,16 +241,18 @@ namespace SolidFramework.Forms
 
         private void Poll()
         {
-            if (jobs != null && !jobs.Running)
+            if (jobs != null)
             {
-                finished = true;
+                maximum = Math.Max(1, jobs.SubmittedCount);
+                position = jobs.CompletedCount;
+                finished |= jobs.CompletedCount >= jobs.SubmittedCount && !jobs.Running;
             }
             if (bar.Style != ProgressBarStyle.Marquee)
             {
                 bar.Maximum = maximum;
                 bar.Value = Math.Max(0, Math.Min(position, maximum));
             }
-            label.Text = jobs != null ? completed + " done" : string.Empty;
+            label.Text = jobs != null ? jobs.CompletedCount + " of " + jobs.SubmittedCount + " done" : string.Empty;
             if (finished && Visible)
             {
                 timer.Stop();

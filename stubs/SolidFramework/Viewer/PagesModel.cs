@@ -379,7 +379,14 @@ namespace SolidFramework.Model.Pdf.Pages
 
         public void OpenPDF(string path, string password)
         {
-            var source = PageSource.Open(path, password);
+            Load(PageSource.Open(path, password));
+        }
+
+        internal PageSource MainSource => mainSource;
+
+        internal void Load(PageSource source)
+        {
+            string path = source.Path;
             Clear();
             mainSource = source;
             ReadOnlyInfo = source.Info;
@@ -642,7 +649,7 @@ namespace SolidFramework.Model.Pdf.Pages
         public void ToClipboard(string operation)
         {
             var list = selection.Count > 0 ? selection.Where(i => i < pages.Count).Select(i => pages[i]) : pages;
-            SolidFramework.Forms.Thumbnails.SetClipboard(list);
+            SolidFramework.Forms.Thumbnails.SetClipboard(list.Cast<IPageHolder>());
         }
 
         public void Clear()
