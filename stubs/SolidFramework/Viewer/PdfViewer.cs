@@ -253,16 +253,16 @@ namespace SolidFramework.Forms
                 }
             }
             UpdateFileListVisibility();
-            if (bad.Count > 0)
-            {
-                Message("These files could not be opened because they are damaged or are not PDF files:\n" + string.Join("\n", bad), MessageBoxIcon.Warning);
-            }
             foreach (ListViewItem item in fileList.Items)
             {
                 if (!((FileListData)item.Tag).BadItem && SetCurrentFile(item.Index))
                 {
                     break;
                 }
+            }
+            if (bad.Count > 0)
+            {
+                Message("These files could not be opened because they are damaged or are not PDF files:\n" + string.Join("\n", bad), MessageBoxIcon.Warning);
             }
         }
 
