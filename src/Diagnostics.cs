@@ -27,7 +27,7 @@ namespace BelsaTra.Program
             report.Lines = new string[]
             {
                 app.ProductName + " " + app.CompleteVersion,
-                "Program: " + Assembly.GetEntryAssembly().Location,
+                "Program: " + typeof(Diagnostics).Assembly.Location,
                 "User folder: " + app.UserPath + (Directory.Exists(app.UserPath) ? "" : " (missing)"),
                 "Settings file: " + App.Options.OptionsStorage.FilePath + (File.Exists(App.Options.OptionsStorage.FilePath) ? "" : " (not yet written)"),
                 "Log file: " + app.LogPath + (File.Exists(app.LogPath) ? "" : " (none)"),

@@ -317,6 +317,7 @@ namespace BelsaTra.Program
 
         private void ShowStartPage()
         {
+            this.startupControl.Relayout();
         }
 
         #region Post Procesing
@@ -377,6 +378,8 @@ namespace BelsaTra.Program
             {
                 using (PdfToPdfAConverter converter = new PdfToPdfAConverter())
                 {
+                    converter.Progress += this.pdfToPdfAConverter_Progress;
+                    converter.Warning += this.pdfToPdfAConverter_Warning;
                     converter.ShowWarnings = false;
                     converter.ValidationMode = validationMode;
                     converter.ValidateOnly = false;

@@ -680,7 +680,7 @@ namespace BelsaTra.Program
 								}
 
 								// The header written below is always 105 characters long
-								const int headerLength = 105;
+								int headerLength = 95 + 5 * Environment.NewLine.Length;
 								int startHtml = headerLength;
 								// This uses the byte length of the lowercased text. It equals the
 								// length of the bytes written below only while lowercasing leaves

@@ -586,6 +586,8 @@ namespace BelsaTra.Program
 
             using (PdfToPdfAConverter converter = new PdfToPdfAConverter())
             {
+                converter.Progress += this.pdfToPdfAConverter_Progress;
+                converter.Warning += this.pdfToPdfAConverter_Warning;
                 converter.ShowWarnings = false;
                 converter.ValidationMode = mode;
                 converter.ValidateOnly = false;

@@ -59,7 +59,7 @@ namespace BelsaTra.Program
 		private BelsaTra.App.Application app;
 		private Capabilities capabilities;
 		private MRUManager mruManager;
-		private Scanners scanners;
+		private ScannerDevices scanners;
 		private string myLanguage;
 		private string officeFileName;
 		private List<string> loadFiles;
@@ -122,7 +122,7 @@ namespace BelsaTra.Program
 		public MainForm(List<string> files)
 			: this()
 		{
-			loadFiles = files;
+			loadFiles = files.ConvertAll(System.IO.Path.GetFullPath);
 		}
 
 		/// <summary>
@@ -235,13 +235,17 @@ namespace BelsaTra.Program
 				thumbnailsView.BringToFront();
 				ToolStripTabItemHome.Visible = false;
 				ribbonControlAdv1.SelectedTab = ToolStripTabItemScan;
-				scanners = new Scanners();
+				scanners = new ScannerDevices();
 				scanners.ScanNotification += new EventHandler<ScanEventArgs>(scanners_ScanNotification);
 				foreach (Scanner scanner in scanners.Scanners)
 				{
 					ToolStripComboBoxScanners.Items.Add(scanner);
 					toolStripScannersComboBox.Items.Add(scanner);
 				}
+				// The scanner chosen in an earlier session is selected again.
+				string current = GetCurrentScannerRegistry();
+				toolStripScannersComboBox.SelectedIndex = Math.Max(0, scanners.Scanners.FindIndex(scanner => scanner.Name == current));
+				ToolStripComboBoxScanners.SelectedIndex = toolStripScannersComboBox.SelectedIndex;
 			}
 			else
 			{

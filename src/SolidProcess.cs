@@ -138,7 +138,7 @@ namespace BelsaTra.Program
             lock(this)
             {
                 if(progressDialog == null)
-                    progressDialog = new ProgressForm();
+                    return;
                 progress = progressDialog;
             }
             // Docks the dialog over the viewer when a document is shown there, else over the
@@ -664,6 +664,7 @@ namespace BelsaTra.Program
         public void Transform(PdfDocument document)
         {
             PdfDocument = document;
+            progressDialog = progressDialog ?? new ProgressForm();
 
             ParameterizedThreadStart proc = new ParameterizedThreadStart(DoTransform);
             Thread thread = new Thread(proc);

@@ -111,6 +111,7 @@ namespace BelsaTra.App
             AddLabel("User folder: " + app.UserPath);
             AddLabel(app.VerifyUser() ? "Licensed" : "Trial version");
             AddLink("Support: ", SupportAddress);
+            ((Button)AcceptButton).Click += (s, e) => Close();
             ShowInTaskbar = standalone;
         }
 

@@ -266,7 +266,7 @@ namespace Syncfusion.Windows.Forms.Tools
             aux.ItemAdded += (s, e) => e.Item.Click += (o, a) => Close(ToolStripDropDownCloseReason.ItemClicked);
             body.Controls.Add(MainPanel);
             body.Controls.Add(aux);
-            host = new ToolStripControlHost(body) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
+            host = new ToolStripControlHost(body) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty, ControlAlign = ContentAlignment.TopLeft };
             Items.Add(host);
         }
 

@@ -88,11 +88,6 @@ namespace SolidFramework.Imaging
         public ScanEventResult Result { get; }
     }
 
-    /// <summary>The program's device list (its property Scanners comes from the base class).</summary>
-    public class Scanners : ScannerDevices
-    {
-    }
-
     /// <summary>
     /// The scanner devices: a stand-in with one device whose Start hands back a blank letter page
     /// (a PNG in the temp folder) through ScanNotification on another thread, then ScanEnded.

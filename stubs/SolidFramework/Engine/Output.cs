@@ -24,6 +24,7 @@ namespace SolidFramework.Services
         public double Width;
         public double Height;
         public List<string> Lines = new List<string>();
+        public byte[] Image;
     }
 
     internal static class TextReader
@@ -63,6 +64,10 @@ namespace SolidFramework.Services
                 bool turned = page.Rotation.Value % 180 != 0;
                 PageText text = new PageText { Width = turned ? page.Height : page.Width, Height = turned ? page.Width : page.Height };
                 text.Lines = Lines(words.ToList());
+                if (text.Lines.Count == 0)
+                {
+                    text.Image = page.GetImages().Select(i => i.TryGetPng(out byte[] png) ? png : i.RawMemory.ToArray()).FirstOrDefault();
+                }
                 result.Add(text);
             }
             return result;
@@ -131,13 +136,17 @@ namespace SolidFramework.Services
                 main.Document = new W.Document(body);
                 if (picturePath != null)
                 {
-                    body.Append(Picture(main, picturePath));
+                    body.Append(Picture(main, File.ReadAllBytes(picturePath)));
                 }
                 for (int i = 0; i < pages.Count; i++)
                 {
                     if (i > 0)
                     {
                         body.Append(new W.Paragraph(new W.Run(new W.Break { Type = W.BreakValues.Page })));
+                    }
+                    if (pages[i].Image != null)
+                    {
+                        body.Append(Picture(main, pages[i].Image));
                     }
                     foreach (string line in pages[i].Lines)
                     {
@@ -153,10 +162,9 @@ namespace SolidFramework.Services
             }
         }
 
-        private static W.Paragraph Picture(MainDocumentPart main, string picturePath)
+        private static W.Paragraph Picture(MainDocumentPart main, byte[] bytes)
         {
-            byte[] bytes = File.ReadAllBytes(picturePath);
-            ImagePart part = main.AddImagePart(ImagePartType.Png);
+            ImagePart part = main.AddImagePart(bytes[1] == 'P' ? ImagePartType.Png : ImagePartType.Jpeg);
             using (MemoryStream ms = new MemoryStream(bytes))
             {
                 part.FeedData(ms);
@@ -173,7 +181,7 @@ namespace SolidFramework.Services
             var inline = new DW.Inline(
                 new DW.Extent { Cx = cx, Cy = cy },
                 new DW.EffectExtent { LeftEdge = 0L, TopEdge = 0L, RightEdge = 0L, BottomEdge = 0L },
-                new DW.DocProperties { Id = 1U, Name = "Watermark" },
+                new DW.DocProperties { Id = (uint)main.ImageParts.Count(), Name = "Watermark" },
                 new DW.NonVisualGraphicFrameDrawingProperties(new A.GraphicFrameLocks { NoChangeAspect = true }),
                 new A.Graphic(new A.GraphicData(
                     new PIC.Picture(

@@ -304,6 +304,8 @@ namespace SolidFramework.Pdf
             ReadState();
         }
 
+        internal const string PasswordMessage = "The file is password protected.";
+
         internal static Pig.PdfDocument OpenBytes(byte[] bytes, string password)
         {
             try
@@ -312,7 +314,7 @@ namespace SolidFramework.Pdf
             }
             catch (Pig.Exceptions.PdfDocumentEncryptedException e)
             {
-                throw new InvalidOperationException("The file is password protected.", e);
+                throw new InvalidOperationException(PasswordMessage, e);
             }
             catch (InvalidOperationException e)
             {
@@ -336,23 +338,15 @@ namespace SolidFramework.Pdf
             {
                 Title = info.Title, Author = info.Author, Subject = info.Subject, Keywords = info.Keywords,
                 Creator = info.Creator, Producer = info.Producer,
+                CreationDate = info.GetCreatedDateTimeOffset() is DateTimeOffset c ? new PdfDate(c.LocalDateTime) : null,
+                ModificationDate = info.GetModifiedDateTimeOffset() is DateTimeOffset m ? new PdfDate(m.LocalDateTime) : null,
             };
-            AuthenticationMode = AuthenticationModeType.None;
+            AuthenticationMode = StandardSecurity.Authenticate(pig, password, out StandardSecurity security);
             Permissions = AccessPermissions.EnableProtectedOptionsAll;
-            EncryptionAlgorithm = EncryptionAlgorithm.None;
-            if (pig.IsEncrypted)
+            EncryptionAlgorithm = security == null ? EncryptionAlgorithm.None : security.Algorithm;
+            if (security != null && AuthenticationMode == AuthenticationModeType.User)
             {
-                StandardSecurity security = StandardSecurity.Read(pig);
-                bool isUser = security == null ? string.IsNullOrEmpty(password) : security.IsUserPassword(password);
-                AuthenticationMode = isUser ? AuthenticationModeType.User : AuthenticationModeType.Owner;
-                if (security != null)
-                {
-                    EncryptionAlgorithm = security.Algorithm;
-                    if (isUser)
-                    {
-                        Permissions = (AccessPermissions)security.P & AccessPermissions.EnableProtectedOptionsAll;
-                    }
-                }
+                Permissions = (AccessPermissions)security.P & AccessPermissions.EnableProtectedOptionsAll;
             }
         }
 
@@ -501,6 +495,17 @@ namespace SolidFramework.Pdf
 
         public EncryptionAlgorithm Algorithm => v >= 5 ? EncryptionAlgorithm.Aes_256 : v == 4 ? EncryptionAlgorithm.Aes_128 : length > 40 ? EncryptionAlgorithm.Rc4_128 : EncryptionAlgorithm.Rc4_40;
 
+        /// <summary>None for an unprotected document, else User or Owner by the password it was opened with.</summary>
+        public static AuthenticationModeType Authenticate(Pig.PdfDocument document, string password, out StandardSecurity security)
+        {
+            security = document.IsEncrypted ? Read(document) : null;
+            if (!document.IsEncrypted)
+            {
+                return AuthenticationModeType.None;
+            }
+            return (security == null ? string.IsNullOrEmpty(password) : security.IsUserPassword(password)) ? AuthenticationModeType.User : AuthenticationModeType.Owner;
+        }
+
         public static StandardSecurity Read(Pig.PdfDocument document)
         {
             try
@@ -640,7 +645,7 @@ namespace SolidFramework.Pdf
                 }
                 int mod = e.Take(16).Sum(b => b) % 3;
                 k = Sha(mod == 0 ? 256 : mod == 1 ? 384 : 512, e);
-                if (round >= 63 && e[e.Length - 1] <= round - 32)
+                if (round >= 63 && e[e.Length - 1] <= round + 1 - 32)
                 {
                     return k.Take(32).ToArray();
                 }

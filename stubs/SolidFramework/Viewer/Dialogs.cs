@@ -51,7 +51,7 @@ namespace SolidFramework.Forms
                 layout.Controls.Add(top);
                 var check = new CheckBox { Name = "CheckBox", Text = CheckBoxText ?? string.Empty, AutoSize = true, Checked = CheckBoxChecked, Visible = !string.IsNullOrEmpty(CheckBoxText) };
                 layout.Controls.Add(check);
-                var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Anchor = AnchorStyles.Right };
+                var buttons = new FlowLayoutPanel { AutoSize = true, Anchor = AnchorStyles.Right };
                 foreach (DialogResult result in ResultsFor(Buttons))
                 {
                     var button = new Button { Text = result.ToString(), DialogResult = result, Name = "Button" + result };
@@ -85,16 +85,16 @@ namespace SolidFramework.Forms
             }
         }
 
-        /// <summary>Buttons in right-to-left order (the flow runs right to left).</summary>
+        /// <summary>Buttons in their order from left to right.</summary>
         private static DialogResult[] ResultsFor(MessageBoxButtons buttons)
         {
             switch (buttons)
             {
-                case MessageBoxButtons.OKCancel: return new[] { DialogResult.Cancel, DialogResult.OK };
-                case MessageBoxButtons.YesNo: return new[] { DialogResult.No, DialogResult.Yes };
-                case MessageBoxButtons.YesNoCancel: return new[] { DialogResult.Cancel, DialogResult.No, DialogResult.Yes };
-                case MessageBoxButtons.RetryCancel: return new[] { DialogResult.Cancel, DialogResult.Retry };
-                case MessageBoxButtons.AbortRetryIgnore: return new[] { DialogResult.Ignore, DialogResult.Retry, DialogResult.Abort };
+                case MessageBoxButtons.OKCancel: return new[] { DialogResult.OK, DialogResult.Cancel };
+                case MessageBoxButtons.YesNo: return new[] { DialogResult.Yes, DialogResult.No };
+                case MessageBoxButtons.YesNoCancel: return new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
+                case MessageBoxButtons.RetryCancel: return new[] { DialogResult.Retry, DialogResult.Cancel };
+                case MessageBoxButtons.AbortRetryIgnore: return new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore };
                 default: return new[] { DialogResult.OK };
             }
         }

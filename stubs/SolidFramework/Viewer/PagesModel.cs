@@ -6,186 +6,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using SolidFramework.Model.Pdf.Pages.Plumbing;
 using SolidFramework.Pdf;
 using SolidFramework.Plumbing;
-using UglyToad.PdfPig.Tokens;
 using Pig = UglyToad.PdfPig;
-
-namespace SolidFramework.Model.Pdf.Pages.Plumbing
-{
-    /// <summary>Reads how a PdfPig document is protected and whether a password is its user password.</summary>
-    internal static class PdfSecurity
-    {
-        private static readonly byte[] Pad =
-        {
-            0x28, 0xBF, 0x4E, 0x5E, 0x4E, 0x75, 0x8A, 0x41, 0x64, 0x00, 0x4E, 0x56, 0xFF, 0xFA, 0x01, 0x08,
-            0x2E, 0x2E, 0x00, 0xB6, 0xD0, 0x68, 0x3E, 0x80, 0x2F, 0x0C, 0xA9, 0xFE, 0x64, 0x53, 0x69, 0x7A,
-        };
-
-        internal const string PasswordMessage = "The file is password protected.";
-
-        /// <summary>Opens bytes with PdfPig; a wrong or missing password throws InvalidOperationException with PasswordMessage.</summary>
-        internal static Pig.PdfDocument Open(byte[] data, string password)
-        {
-            var options = new Pig.ParsingOptions { UseLenientParsing = true, SkipMissingFonts = true };
-            if (!string.IsNullOrEmpty(password))
-            {
-                options.Password = password;
-            }
-            try
-            {
-                return Pig.PdfDocument.Open(data, options);
-            }
-            catch (Pig.Exceptions.PdfDocumentEncryptedException)
-            {
-                throw new InvalidOperationException(PasswordMessage);
-            }
-        }
-
-        internal static ReadOnlyInfo Inspect(Pig.PdfDocument doc, string password)
-        {
-            var info = new ReadOnlyInfo { OpenPassword = password ?? string.Empty, AccessPermissions = (AccessPermissionsType)(-1) };
-            DictionaryToken enc = Resolve(doc, doc.Structure.Trailer.EncryptionToken) as DictionaryToken;
-            if (enc == null)
-            {
-                return info;
-            }
-            int v = Int(doc, enc, "V"), r = Int(doc, enc, "R"), length = Int(doc, enc, "Length");
-            string cfm = (Resolve(doc, Get(enc, "CF")) is DictionaryToken cf && Resolve(doc, Get(cf, "StdCF")) is DictionaryToken std
-                && Get(std, "CFM") is NameToken n) ? n.Data : string.Empty;
-            info.EncryptionAlgorithm = v >= 5 ? EncryptionAlgorithm.Aes_256 : cfm == "AESV2" ? EncryptionAlgorithm.Aes_128
-                : (v == 1 || length == 40) ? EncryptionAlgorithm.Rc4_40 : EncryptionAlgorithm.Rc4_128;
-            int p = Int(doc, enc, "P");
-            bool user;
-            try
-            {
-                user = IsUserPassword(doc, enc, r, length, p, password ?? string.Empty);
-            }
-            catch (Exception)
-            {
-                user = string.IsNullOrEmpty(password);
-            }
-            info.AuthenticationMode = user ? AuthenticationModeType.User : AuthenticationModeType.Owner;
-            if (user)
-            {
-                info.AccessPermissions = (AccessPermissionsType)p;
-            }
-            return info;
-        }
-
-        private static IToken Get(DictionaryToken d, string name)
-        {
-            return d.Data.TryGetValue(name, out IToken t) ? t : null;
-        }
-
-        private static IToken Resolve(Pig.PdfDocument doc, IToken t)
-        {
-            return t is IndirectReferenceToken r ? doc.Structure.GetObject(r.Data).Data : t;
-        }
-
-        private static int Int(Pig.PdfDocument doc, DictionaryToken d, string name)
-        {
-            return Resolve(doc, Get(d, name)) is NumericToken n ? (int)n.Long : 0;
-        }
-
-        private static byte[] Bytes(IToken t)
-        {
-            return t is HexToken h ? h.Bytes.ToArray() : t is StringToken s ? s.GetBytes() : new byte[0];
-        }
-
-        private static bool IsUserPassword(Pig.PdfDocument doc, DictionaryToken enc, int r, int length, int p, string password)
-        {
-            byte[] u = Bytes(Get(enc, "U"));
-            if (r >= 5)
-            {
-                byte[] pw = Encoding.UTF8.GetBytes(password);
-                pw = pw.Take(Math.Min(127, pw.Length)).ToArray();
-                byte[] salt = u.Skip(32).Take(8).ToArray();
-                byte[] hash = r == 5 ? SHA256.Create().ComputeHash(pw.Concat(salt).ToArray()) : Hash2B(pw, salt);
-                return hash.Take(32).SequenceEqual(u.Take(32));
-            }
-            byte[] o = Bytes(Get(enc, "O"));
-            var ids = doc.Structure.Trailer.Identifier;
-            byte[] id = ids != null && ids.Count > 0 ? Bytes(ids[0] as IToken) : new byte[0];
-            var input = new List<byte>(Encoding.GetEncoding(28591).GetBytes(password).Take(32));
-            input.AddRange(Pad.Take(32 - input.Count));
-            input.AddRange(o.Take(32));
-            input.AddRange(BitConverter.GetBytes(p));
-            input.AddRange(id);
-            if (r >= 4 && Get(enc, "EncryptMetadata") is BooleanToken b && !b.Data)
-            {
-                input.AddRange(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF });
-            }
-            int n = r == 2 ? 5 : Math.Max(5, (length == 0 ? 40 : length) / 8);
-            var md5 = MD5.Create();
-            byte[] key = md5.ComputeHash(input.ToArray());
-            if (r >= 3)
-            {
-                for (int i = 0; i < 50; i++)
-                {
-                    key = md5.ComputeHash(key, 0, n);
-                }
-            }
-            key = key.Take(n).ToArray();
-            if (r == 2)
-            {
-                return Rc4(key, Pad).SequenceEqual(u.Take(32));
-            }
-            byte[] x = Rc4(key, md5.ComputeHash(Pad.Concat(id).ToArray()));
-            for (int i = 1; i <= 19; i++)
-            {
-                x = Rc4(key.Select(k => (byte)(k ^ i)).ToArray(), x);
-            }
-            return x.SequenceEqual(u.Take(16));
-        }
-
-        private static byte[] Rc4(byte[] key, byte[] data)
-        {
-            byte[] s = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
-            for (int i = 0, j = 0; i < 256; i++)
-            {
-                j = (j + s[i] + key[i % key.Length]) & 255;
-                byte t = s[i]; s[i] = s[j]; s[j] = t;
-            }
-            var result = new byte[data.Length];
-            for (int k = 0, i = 0, j = 0; k < data.Length; k++)
-            {
-                i = (i + 1) & 255;
-                j = (j + s[i]) & 255;
-                byte t = s[i]; s[i] = s[j]; s[j] = t;
-                result[k] = (byte)(data[k] ^ s[(s[i] + s[j]) & 255]);
-            }
-            return result;
-        }
-
-        /// <summary>The revision 6 password hash (user check, no extra vector).</summary>
-        private static byte[] Hash2B(byte[] pw, byte[] salt)
-        {
-            byte[] k = SHA256.Create().ComputeHash(pw.Concat(salt).ToArray());
-            using (var aes = Aes.Create())
-            {
-                aes.Mode = CipherMode.CBC;
-                aes.Padding = PaddingMode.None;
-                for (int round = 0; ; round++)
-                {
-                    byte[] k1 = pw.Concat(k).ToArray();
-                    byte[] block = Enumerable.Repeat(k1, 64).SelectMany(a => a).ToArray();
-                    byte[] e = aes.CreateEncryptor(k.Take(16).ToArray(), k.Skip(16).Take(16).ToArray()).TransformFinalBlock(block, 0, block.Length);
-                    int sum = e.Take(16).Sum(c => c) % 3;
-                    k = sum == 0 ? SHA256.Create().ComputeHash(e) : sum == 1 ? (byte[])SHA384.Create().ComputeHash(e) : SHA512.Create().ComputeHash(e);
-                    if (round >= 63 && e[e.Length - 1] <= round + 1 - 32)
-                    {
-                        return k.Take(32).ToArray();
-                    }
-                }
-            }
-        }
-    }
-}
 
 namespace SolidFramework.Model.Pdf.Pages
 {
@@ -232,8 +58,10 @@ namespace SolidFramework.Model.Pdf.Pages
             {
                 throw new NotSupportedException("Unsupported file type " + path);
             }
-            source.Document = PdfSecurity.Open(source.Data, password);
-            source.Info = PdfSecurity.Inspect(source.Document, password);
+            source.Document = PdfDocument.OpenBytes(source.Data, password);
+            AuthenticationModeType mode = StandardSecurity.Authenticate(source.Document, password, out StandardSecurity security);
+            source.Info = new ReadOnlyInfo { OpenPassword = password ?? string.Empty, AuthenticationMode = mode, EncryptionAlgorithm = security == null ? EncryptionAlgorithm.None : security.Algorithm };
+            source.Info.AccessPermissions = (AccessPermissionsType)(security != null && mode == AuthenticationModeType.User ? security.P : -1);
             if (source.Document.NumberOfPages == 0)
             {
                 throw new InvalidDataException("The document has no pages.");

@@ -313,7 +313,7 @@ namespace SolidFramework.Forms
             }
             catch (InvalidOperationException e)
             {
-                return e.Message == PdfSecurity.PasswordMessage;
+                return e.Message == SolidFramework.Pdf.PdfDocument.PasswordMessage;
             }
             catch (Exception)
             {
@@ -343,7 +343,7 @@ namespace SolidFramework.Forms
                 {
                     source = PageSource.Open(data.Path, password);
                 }
-                catch (InvalidOperationException e) when (e.Message == PdfSecurity.PasswordMessage)
+                catch (InvalidOperationException e) when (e.Message == SolidFramework.Pdf.PdfDocument.PasswordMessage)
                 {
                     if (!string.IsNullOrEmpty(password))
                     {

@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+using BelsaTra.App.Options;
+using DocumentFormat.OpenXml.Packaging;
+using SolidFramework.Converters.Plumbing;
+using SolidFramework.Forms;
+using SolidFramework.Model.Pdf.Pages;
+using Xunit;
+
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace BelsaTra.Tests
+{
+    public class ConvertTests : IDisposable
+    {
+        public ConvertTests()
+        {
+            Dispose();
+        }
+
+        public void Dispose()
+        {
+            OptionsStorage.Current.WordDocType = WordDocumentType.DocX;
+            OptionsStorage.Current.PromptForPageRange = false;
+            OptionsStorage.Current.PromptForOptions = false;
+            OptionsStorage.Current.OverwriteFile = false;
+        }
+
+        private static BelsaTra.Program.MainForm Open(params string[] files)
+        {
+            BelsaTra.Program.MainForm form = TestSupport.StartMainForm();
+            TestSupport.Call(form, "OpenPDFFilesInViewer", new List<string>(files), false);
+            Application.DoEvents();
+            return form;
+        }
+
+        private static string Text(string docx)
+        {
+            using (WordprocessingDocument doc = WordprocessingDocument.Open(docx, false))
+                return doc.MainDocumentPart.Document.Body.InnerText;
+        }
+
+        private static ListView FileList(BelsaTra.Program.MainForm form)
+        {
+            return TestSupport.Get<PdfViewer>(form, "pdfViewer1").FileList;
+        }
+
+        /// <summary>Types text into the named box of the next modal dialog holding it, then answers OK.</summary>
+        private static void Fill(string box, string text, Action act)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            List<Form> before = Application.OpenForms.Cast<Form>().ToList();
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Modal && f.Controls.Find(box, true).Length > 0);
+                if (form != null)
+                {
+                    timer.Stop();
+                    form.Controls.Find(box, true)[0].Text = text;
+                    form.DialogResult = DialogResult.OK;
+                }
+            };
+            timer.Start();
+            try
+            {
+                act();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>A PDF with user password "user" and owner password "owner" that forbids extraction.</summary>
+        private static string Protected(string name)
+        {
+            string plain = TestSupport.MakePdf("plain-" + name, "secret words");
+            string path = Path.Combine(TestSupport.Folder, name);
+            Process.Start(new ProcessStartInfo("gs", "-q -sDEVICE=pdfwrite -sOwnerPassword=owner -sUserPassword=user -dEncryptionR=3 -dKeyLength=128 -dPermissions=-3904 -o \"" + path + "\" \"" + plain + "\"") { UseShellExecute = false }).WaitForExit();
+            return path;
+        }
+
+        [Fact]
+        public void Convert_writes_a_docx_with_each_pages_text_a_page_break_and_the_trial_mark()
+        {
+            string pdf = TestSupport.MakePdf("single.pdf", "first page", "second page");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                TestSupport.Call(form, "DoConvert", false, false);
+
+                using (WordprocessingDocument doc = WordprocessingDocument.Open(Path.ChangeExtension(pdf, ".docx"), false))
+                {
+                    W.Body body = doc.MainDocumentPart.Document.Body;
+                    Assert.Contains("first page", body.InnerText);
+                    Assert.Contains("second page", body.InnerText);
+                    Assert.Single(body.Descendants<W.Break>(), b => b.Type != null && b.Type.Value == W.BreakValues.Page);
+                    Assert.Single(doc.MainDocumentPart.ImageParts);
+                }
+                Assert.Equal("Success", FileList(form).Items[0].SubItems[1].Text);
+            }
+        }
+
+        [Fact]
+        public void Convert_writes_rtf_when_the_Word_format_option_says_so()
+        {
+            string pdf = TestSupport.MakePdf("format.pdf", "rich text page");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                OptionsStorage.Current.WordDocType = WordDocumentType.Rtf;
+                TestSupport.Call(form, "DoConvert", false, false);
+
+                Assert.Contains("rich text page", File.ReadAllText(Path.ChangeExtension(pdf, ".rtf")));
+                Assert.False(File.Exists(Path.ChangeExtension(pdf, ".docx")));
+            }
+        }
+
+        [Fact]
+        public void Batch_button_converts_every_checked_file_and_shows_each_status()
+        {
+            string a = TestSupport.MakePdf("batch-a.pdf", "alpha text");
+            string b = TestSupport.MakePdf("batch-b.pdf", "beta text");
+            using (BelsaTra.Program.MainForm form = Open(a, b))
+            {
+                ListView list = FileList(form);
+                list.Items[0].Checked = true;
+                list.Items[1].Checked = true;
+                Application.DoEvents();
+                TestSupport.Get<ToolStripButton>(form, "batchConvertButton").PerformClick();
+                Application.DoEvents();
+
+                Assert.Contains("alpha text", Text(Path.ChangeExtension(a, ".docx")));
+                Assert.Contains("beta text", Text(Path.ChangeExtension(b, ".docx")));
+                Assert.Equal(new[] { "Success", "Success" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+            }
+        }
+
+        [Fact]
+        public void Page_range_prompt_converts_only_the_pages_typed()
+        {
+            string pdf = TestSupport.MakePdf("range.pdf", "page one", "page two", "page three");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                OptionsStorage.Current.PromptForPageRange = true;
+                Fill("TextBoxRange", "2-3", () => TestSupport.Call(form, "DoConvert", false, false));
+
+                string text = Text(Path.ChangeExtension(pdf, ".docx"));
+                Assert.DoesNotContain("page one", text);
+                Assert.Contains("page two", text);
+                Assert.Contains("page three", text);
+            }
+        }
+
+        [Fact]
+        public void Convert_selected_from_the_page_view_menu_converts_only_the_marquee_area()
+        {
+            string pdf = TestSupport.MakePdf("area.pdf", "area words");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                PdfViewer viewer = TestSupport.Get<PdfViewer>(form, "pdfViewer1");
+                viewer.Model.PageSelections.Add(new PageSelection(viewer.Model.GetPageHolder(0), new RectangleF(60, 100, 40, 40)));
+                viewer.PageViewContextMenu.Show(viewer, Point.Empty);
+                viewer.PageViewContextMenu.Items["myConvertStripMenuItem"].PerformClick();
+                viewer.PageViewContextMenu.Close();
+                Application.DoEvents();
+
+                string text = Text(Path.ChangeExtension(pdf, ".docx"));
+                Assert.Contains("area", text);
+                Assert.DoesNotContain("words", text);
+            }
+        }
+
+        [Fact]
+        public void Convert_selected_from_the_thumbnails_menu_converts_only_the_selected_pages()
+        {
+            string pdf = TestSupport.MakePdf("thumbs.pdf", "thumb one", "thumb two");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                PdfViewer viewer = TestSupport.Get<PdfViewer>(form, "pdfViewer1");
+                viewer.Thumbnails.Items[1].Selected = true;
+                Application.DoEvents();
+                viewer.Thumbnails.ContextMenuStrip.Show(viewer.Thumbnails, Point.Empty);
+                viewer.Thumbnails.ContextMenuStrip.Items["myConvertStripMenuItem"].PerformClick();
+                viewer.Thumbnails.ContextMenuStrip.Close();
+                Application.DoEvents();
+
+                string text = Text(Path.ChangeExtension(pdf, ".docx"));
+                Assert.DoesNotContain("thumb one", text);
+                Assert.Contains("thumb two", text);
+            }
+        }
+
+        [Fact]
+        public void Office_mode_writes_its_target_and_closes()
+        {
+            string pdf = TestSupport.MakePdf("office.pdf", "from word");
+            string target = Path.Combine(TestSupport.Folder, "office-target.docx");
+            BelsaTra.Program.MainForm form = new BelsaTra.Program.MainForm(BelsaTra.Program.OfficeCalledType.Pdf, target);
+            form.Show();
+            TestSupport.Call(form, "OpenPDFFilesInViewer", new List<string> { pdf }, false);
+            TestSupport.Call(form, "DoConvert", false, false);
+
+            Assert.Contains("from word", Text(target));
+            Assert.True(form.IsDisposed);
+        }
+
+        [Theory]
+        [InlineData(DialogResult.No)]
+        [InlineData(DialogResult.Cancel)]
+        public void Existing_target_answered_No_or_Cancel_is_left_as_it_was(DialogResult answer)
+        {
+            string pdf = TestSupport.MakePdf("exists-" + answer + ".pdf", "new text");
+            string docx = Path.ChangeExtension(pdf, ".docx");
+            File.WriteAllText(docx, "old");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                TestSupport.Answer(answer, () => TestSupport.Call(form, "DoConvert", false, false));
+
+                Assert.Equal("old", File.ReadAllText(docx));
+            }
+        }
+
+        [Theory]
+        [InlineData("PromptForPageRange")]
+        [InlineData("PromptForOptions")]
+        public void Cancel_at_the_page_range_or_options_prompt_writes_nothing(string option)
+        {
+            string pdf = TestSupport.MakePdf("prompt-" + option + ".pdf", "one", "two");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                typeof(OptionsStorage).GetProperty(option).SetValue(OptionsStorage.Current, true);
+                TestSupport.Answer(DialogResult.Cancel, () => TestSupport.Call(form, "DoConvert", false, false));
+
+                Assert.False(File.Exists(Path.ChangeExtension(pdf, ".docx")));
+            }
+        }
+
+        [Fact]
+        public void Batch_asks_for_a_missing_password_and_converts_with_it()
+        {
+            string plain = TestSupport.MakePdf("retry-plain.pdf", "open text");
+            string locked = Protected("retry-locked.pdf");
+            using (BelsaTra.Program.MainForm form = Open(plain, locked))
+            {
+                ListView list = FileList(form);
+                list.Items[0].Checked = true;
+                list.Items[1].Checked = true;
+                Fill("TextBoxPassword", "user", () => TestSupport.Call(form, "DoConvert", true, false));
+
+                Assert.Contains("secret words", Text(Path.ChangeExtension(locked, ".docx")));
+                Assert.Equal(new[] { "Success", "Success" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+            }
+        }
+
+        [Fact]
+        public void User_password_file_that_forbids_extraction_asks_for_the_owner_password()
+        {
+            string locked = Protected("owner.pdf");
+            BelsaTra.Program.MainForm form = null;
+            Fill("Password", "user", () => form = Open(locked));
+            using (form)
+            {
+                string docx = Path.ChangeExtension(locked, ".docx");
+                TestSupport.Answer(DialogResult.Cancel, () => TestSupport.Call(form, "DoConvert", false, false));
+                Assert.False(File.Exists(docx));
+
+                Fill("TextBoxPassword", "owner", () => TestSupport.Call(form, "DoConvert", false, false));
+                Assert.Contains("secret words", Text(docx));
+            }
+        }
+    }
+}
