@@ -679,7 +679,7 @@ namespace BelsaTra.Program
 									}
 								}
 
-								// The header written below is always 105 characters long
+								// The header written below has five line breaks (105 characters on Windows)
 								int headerLength = 95 + 5 * Environment.NewLine.Length;
 								int startHtml = headerLength;
 								// This uses the byte length of the lowercased text. It equals the

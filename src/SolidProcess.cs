@@ -129,8 +129,8 @@ namespace BelsaTra.Program
 
         /// <summary>
         /// Blocks the calling thread in a modal loop until the worker calls Finished. The worker
-        /// thread is started before this, so Finished can run first; the null check then builds a
-        /// fresh dialog.
+        /// thread is started before this, so Finished can run first; the null check then returns at
+        /// once.
         /// </summary>
         private void ShowProgress(Form owner)
         {

@@ -58,7 +58,7 @@ namespace BelsaTra.Tests
             List<Form> before = Application.OpenForms.Cast<Form>().ToList();
             timer.Tick += delegate
             {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Modal && f.Controls.Find(box, true).Length > 0);
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Modal && f.Visible && f.Controls.Find(box, true).Length > 0);
                 if (form != null)
                 {
                     timer.Stop();
@@ -178,7 +178,7 @@ namespace BelsaTra.Tests
         [Fact]
         public void Convert_selected_from_the_thumbnails_menu_converts_only_the_selected_pages()
         {
-            string pdf = TestSupport.MakePdf("thumbs.pdf", "thumb one", "thumb two");
+            string pdf = TestSupport.MakePdf("selected-pages.pdf", "thumb one", "thumb two");
             using (BelsaTra.Program.MainForm form = Open(pdf))
             {
                 PdfViewer viewer = TestSupport.Get<PdfViewer>(form, "pdfViewer1");

@@ -34,10 +34,12 @@ namespace BelsaTra.Tests
         private static void Pick(string file, System.Action act)
         {
             Timer timer = new Timer { Interval = 200 };
+            int seen = 0;
             timer.Tick += delegate
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.AcceptButton != null);
-                if (dialog == null)
+                // Mono's file dialog fills its view after it shows: it is answered a few ticks later.
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f.AcceptButton != null);
+                if (dialog == null || ++seen < 4)
                     return;
                 timer.Stop();
                 dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;

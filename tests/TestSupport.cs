@@ -83,7 +83,7 @@ namespace BelsaTra.Tests
             {
                 foreach (Form form in Application.OpenForms)
                 {
-                    if (!before.Contains(form) && form.Modal)
+                    if (!before.Contains(form) && form.Modal && form.Visible)
                     {
                         timer.Stop();
                         form.DialogResult = result;

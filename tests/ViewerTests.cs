@@ -152,10 +152,12 @@ namespace BelsaTra.Tests
         {
             Timer timer = new Timer { Interval = 200 };
             List<Form> before = Application.OpenForms.Cast<Form>().ToList();
+            int seen = 0;
             timer.Tick += delegate
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Modal);
-                if (dialog != null)
+                // Mono's file dialog fills its view after it shows: it is answered a few ticks later.
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Modal && f.Visible);
+                if (dialog != null && ++seen >= 4)
                 {
                     timer.Stop();
                     Controls(dialog).First(c => c is TextBox || (c as ComboBox)?.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
