@@ -25,7 +25,6 @@ namespace BelsaTra.Program
     {
         private readonly MainForm owner;
         private readonly ListView fileList;
-        private readonly ConverterType converterType;
         private readonly bool batchMode;
         private readonly List<JobInformation> jobs = new List<JobInformation>();
         private readonly List<JobInformation> failedPasswords = new List<JobInformation>();
@@ -34,7 +33,6 @@ namespace BelsaTra.Program
         {
             this.owner = owner;
             this.fileList = fileList;
-            this.converterType = converterType;
             this.batchMode = batchMode;
         }
 
