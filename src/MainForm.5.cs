@@ -74,6 +74,7 @@ namespace BelsaTra.Program
 			Logging.Instance.WriteLine("After Save Copy: " + Path.GetFileName(filename));
 
 			// Get the owner password
+			string password = this.pdfViewer1.Model.ReadOnlyInfo.OpenPassword;
 			bool getOwnerPassword = GetNeedOwnerForConversion(true);
 			if (getOwnerPassword)
 			{
@@ -88,6 +89,7 @@ namespace BelsaTra.Program
 					File.Delete(filename);
 					return;
 				}
+				password = ownerpwd;
 			}
 
 			// Handle what was selected
@@ -115,7 +117,7 @@ namespace BelsaTra.Program
 
 				// Create a temp file for the selected area so the user can the OCR only the pages coped if they ask for it
 				Model.Pdf.Pages.PagesModel pdfDoc = new Model.Pdf.Pages.PagesModel();
-				pdfDoc.OpenPDF(filename);
+				pdfDoc.OpenPDF(filename, password);
 
 				// Copy the pages first so we can copy them to the temp file
 				if (copyPages)
@@ -177,6 +179,7 @@ namespace BelsaTra.Program
 			PdfToDataJobEnvelope pdfcsv = new PdfToDataJobEnvelope();
 			PdfToHtmlJobEnvelope pdfhtml = new PdfToHtmlJobEnvelope();
 			PdfToWordJobEnvelope pdfword = new PdfToWordJobEnvelope();
+			pdfocr.Password = pdftext.Password = pdfimages.Password = pdfcsv.Password = pdfhtml.Password = pdfword.Password = password;
 			try
 			{
 				bool textCreated = false; // Whether text got created

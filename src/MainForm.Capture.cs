@@ -195,7 +195,7 @@ namespace BelsaTra.Program
         {
             SolidOpenFileDialog openFileDialog = new SolidOpenFileDialog(this);
             openFileDialog.Multiselect = true;
-            openFileDialog.Filter = Strings.ImportFileFilter;
+            openFileDialog.Filter = Properties.Resources.ImportFileFilter;
             DialogResult result = openFileDialog.ShowDialog();
             if (result != DialogResult.OK)
             {
@@ -328,7 +328,7 @@ namespace BelsaTra.Program
         {
             if (this.ThumbnailsOnly == true)
             {
-                var result = OpenFilesFromDialog(Strings.ImportFileFilter);
+                var result = OpenFilesFromDialog(Properties.Resources.ImportFileFilter);
                 if (result != DialogResult.OK)
                     return DialogResult.Cancel;
                 return DialogResult.OK;
@@ -336,7 +336,7 @@ namespace BelsaTra.Program
             else
             {
                 SolidOpenFileDialog openFileDialog = new SolidOpenFileDialog(this);
-                openFileDialog.Filter = Strings.ImportFileFilter;
+                openFileDialog.Filter = Properties.Resources.ImportFileFilter;
                 openFileDialog.Multiselect = false;
                 DialogResult result = openFileDialog.ShowDialog();
                 if (result != DialogResult.OK)
@@ -659,7 +659,7 @@ namespace BelsaTra.Program
             this.DisableCommands();
 
             SolidSaveFileDialog saveFileDialog = new SolidSaveFileDialog(this);
-            string ff = Strings.ImportFileFilter;
+            string ff = Properties.Resources.ImportFileFilter;
             saveFileDialog.Filter = ff;
             saveFileDialog.FilterIndex = 1;
 

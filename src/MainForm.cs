@@ -97,11 +97,6 @@ namespace BelsaTra.Program
 		private Dictionary<string, ConversionStatus> combineResults;
 
 		/// <summary>
-		/// The OCR languages offered in the OCR combos; "au" is automatic detection.
-		/// </summary>
-		private static readonly string[] OcrLanguageCodes = { "au", "da", "nl", "en", "fi", "fr", "de", "it", "no", "pl", "pt", "ru", "es", "sv" };
-
-		/// <summary>
 		/// Glyph sizes of the radio button and check box, for aligning combos under them.
 		/// </summary>
 		private class SystemSizes
@@ -145,7 +140,7 @@ namespace BelsaTra.Program
 			pdfViewer1.PopupTitle = Properties.Resources.AppTitle;
 			pdfViewer1.Hide();
 
-			foreach (string code in OcrLanguageCodes)
+			foreach (string code in OptionsForm.OcrLanguageCodes)
 			{
 				solidOcrLanguages.Add(code);
 				modiOcrLanguages.Add(code);

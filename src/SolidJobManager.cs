@@ -163,8 +163,17 @@ namespace BelsaTra.Program
                 string status;
                 if (envelope.Status == JobStatus.Success)
                 {
-                    Utilities.FileCopy(envelope.OutputPaths[0], job.OutputPath, true);
-                    status = global.Success;
+                    try
+                    {
+                        Utilities.FileCopy(envelope.OutputPaths[0], job.OutputPath, true);
+                        status = global.Success;
+                    }
+                    catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                    {
+                        // A target that cannot be written fails the conversion of that file.
+                        LastStatus = JobStatus.ConversionFailed;
+                        status = global.Failed;
+                    }
                 }
                 else if (envelope.Status == JobStatus.InvalidPassword)
                 {

@@ -80,5 +80,40 @@ namespace BelsaTra.Tests
                 Assert.IsType<InvalidOperationException>(Assert.Throws<TargetInvocationException>(() => TestSupport.Call(form, "DoCopyAreaToClipBoard")).InnerException);
             }
         }
+
+        [Fact]
+        public void Copy_from_a_PDF_that_forbids_extraction_asks_for_the_owner_password_and_copies_with_it()
+        {
+            string locked = TestSupport.Protected("copy-owner.pdf");
+            BelsaTra.Program.MainForm form = null;
+            TestSupport.Fill("Password", "user", () => form = TestSupport.StartMainForm(locked));
+            using (form)
+            {
+                PdfViewer viewer = TestSupport.Get<PdfViewer>(form, "pdfViewer1");
+                viewer.Thumbnails.Items[0].Selected = true;
+                ContextMenuStrip menu = viewer.Thumbnails.ContextMenuStrip;
+                TestSupport.Fill("TextBoxPassword", "owner", () => TestSupport.Call(menu, "OnItemClicked", new ToolStripItemClickedEventArgs(menu.Items["toolStripMenuItemCopy"])));
+
+                Assert.Equal("secret words", Read("CF_UNICODETEXT"));
+            }
+        }
+
+        [Fact]
+        public void Copy_of_an_area_from_a_PDF_opened_with_its_user_password_copies_its_text()
+        {
+            string locked = TestSupport.Protected("copy-user.pdf", -4);
+            BelsaTra.Program.MainForm form = null;
+            TestSupport.Fill("Password", "user", () => form = TestSupport.StartMainForm(locked));
+            using (form)
+            {
+                PdfViewer viewer = TestSupport.Get<PdfViewer>(form, "pdfViewer1");
+                TestSupport.Call(viewer, "AddMarquee", new PageSelection(viewer.Model.GetPageHolder(0), new RectangleF(60, 100, 300, 40)), false);
+                TestSupport.Get<ToolStripButton>(form, "ToolStripButtonCopy").PerformClick();
+                Application.DoEvents();
+
+                Assert.Equal("secret words", Read("CF_UNICODETEXT"));
+                Assert.Contains("secret words", Read("HTML Format"));
+            }
+        }
     }
 }

@@ -30,6 +30,7 @@ namespace BelsaTra.Tests
             OptionsStorage.Current.PromptForPageRange = false;
             OptionsStorage.Current.PromptForOptions = false;
             OptionsStorage.Current.OverwriteFile = false;
+            OptionsStorage.Current.CurrentSelectedFolder = "";
         }
 
         private static BelsaTra.Program.MainForm Open(params string[] files)
@@ -49,41 +50,6 @@ namespace BelsaTra.Tests
         private static ListView FileList(BelsaTra.Program.MainForm form)
         {
             return TestSupport.Get<PdfViewer>(form, "pdfViewer1").FileList;
-        }
-
-        /// <summary>Types text into the named box of the next modal dialog holding it, then answers OK.</summary>
-        private static void Fill(string box, string text, Action act)
-        {
-            Timer timer = new Timer { Interval = 200 };
-            List<Form> before = Application.OpenForms.Cast<Form>().ToList();
-            timer.Tick += delegate
-            {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Modal && f.Visible && f.Controls.Find(box, true).Length > 0);
-                if (form != null)
-                {
-                    timer.Stop();
-                    form.Controls.Find(box, true)[0].Text = text;
-                    form.DialogResult = DialogResult.OK;
-                }
-            };
-            timer.Start();
-            try
-            {
-                act();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-        }
-
-        /// <summary>A PDF with user password "user" and owner password "owner" that forbids extraction.</summary>
-        private static string Protected(string name)
-        {
-            string plain = TestSupport.MakePdf("plain-" + name, "secret words");
-            string path = Path.Combine(TestSupport.Folder, name);
-            Process.Start(new ProcessStartInfo("gs", "-q -sDEVICE=pdfwrite -sOwnerPassword=owner -sUserPassword=user -dEncryptionR=3 -dKeyLength=128 -dPermissions=-3904 -o \"" + path + "\" \"" + plain + "\"") { UseShellExecute = false }).WaitForExit();
-            return path;
         }
 
         [Fact]
@@ -147,7 +113,7 @@ namespace BelsaTra.Tests
             using (BelsaTra.Program.MainForm form = Open(pdf))
             {
                 OptionsStorage.Current.PromptForPageRange = true;
-                Fill("TextBoxRange", "2-3", () => TestSupport.Call(form, "DoConvert", false, false));
+                TestSupport.Fill("TextBoxRange", "2-3", () => TestSupport.Call(form, "DoConvert", false, false));
 
                 string text = Text(Path.ChangeExtension(pdf, ".docx"));
                 Assert.DoesNotContain("page one", text);
@@ -244,13 +210,13 @@ namespace BelsaTra.Tests
         public void Batch_asks_for_a_missing_password_and_converts_with_it()
         {
             string plain = TestSupport.MakePdf("retry-plain.pdf", "open text");
-            string locked = Protected("retry-locked.pdf");
+            string locked = TestSupport.Protected("retry-locked.pdf");
             using (BelsaTra.Program.MainForm form = Open(plain, locked))
             {
                 ListView list = FileList(form);
                 list.Items[0].Checked = true;
                 list.Items[1].Checked = true;
-                Fill("TextBoxPassword", "user", () => TestSupport.Call(form, "DoConvert", true, false));
+                TestSupport.Fill("TextBoxPassword", "user", () => TestSupport.Call(form, "DoConvert", true, false));
 
                 Assert.Contains("secret words", Text(Path.ChangeExtension(locked, ".docx")));
                 Assert.Equal(new[] { "Success", "Success" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
@@ -260,17 +226,85 @@ namespace BelsaTra.Tests
         [Fact]
         public void User_password_file_that_forbids_extraction_asks_for_the_owner_password()
         {
-            string locked = Protected("owner.pdf");
+            string locked = TestSupport.Protected("owner.pdf");
             BelsaTra.Program.MainForm form = null;
-            Fill("Password", "user", () => form = Open(locked));
+            TestSupport.Fill("Password", "user", () => form = Open(locked));
             using (form)
             {
                 string docx = Path.ChangeExtension(locked, ".docx");
                 TestSupport.Answer(DialogResult.Cancel, () => TestSupport.Call(form, "DoConvert", false, false));
                 Assert.False(File.Exists(docx));
 
-                Fill("TextBoxPassword", "owner", () => TestSupport.Call(form, "DoConvert", false, false));
+                TestSupport.Fill("TextBoxPassword", "owner", () => TestSupport.Call(form, "DoConvert", false, false));
                 Assert.Contains("secret words", Text(docx));
+            }
+        }
+
+        [Fact]
+        public void A_target_that_cannot_be_written_shows_the_failure_message_and_the_next_convert_works()
+        {
+            string pdf = TestSupport.MakePdf("unwritable.pdf", "later text");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                OptionsStorage.Current.CurrentSelectedFolder = "/proc";
+                string message = null;
+                OptionsTests.Dialogs(d =>
+                {
+                    Control content = d.Controls.Find("Content", true).FirstOrDefault();
+                    message = content?.Text ?? message;
+                    return content == null ? DialogResult.None : DialogResult.OK;
+                }, () => TestSupport.Call(form, "DoConvert", false, false));
+
+                Assert.Contains("access rights", message);
+                Assert.Equal("Failed", FileList(form).Items[0].SubItems[1].Text);
+                OptionsStorage.Current.CurrentSelectedFolder = "";
+                TestSupport.Call(form, "DoConvert", false, false);
+                Assert.Contains("later text", Text(Path.ChangeExtension(pdf, ".docx")));
+            }
+        }
+
+        [Fact]
+        public void Batch_marks_a_target_that_cannot_be_written_Failed_and_converts_the_others()
+        {
+            string a = TestSupport.MakePdf("unwritable-a.pdf", "written text");
+            string b = TestSupport.MakePdf("unwritable-b.pdf", "lost text");
+            Process.Start("ln", "-sf /proc/missing/b.docx \"" + Path.ChangeExtension(b, ".docx") + "\"").WaitForExit();
+            using (BelsaTra.Program.MainForm form = Open(a, b))
+            {
+                ListView list = FileList(form);
+                list.Items[0].Checked = true;
+                list.Items[1].Checked = true;
+                TestSupport.Answer(DialogResult.Yes, () => TestSupport.Call(form, "DoConvert", true, false));
+
+                Assert.Contains("written text", Text(Path.ChangeExtension(a, ".docx")));
+                Assert.Equal(new[] { "Success", "Failed" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+            }
+        }
+
+        [Theory]
+        [InlineData("<< /Rotate 90 >>", 140, 140, 35, 160)]
+        [InlineData("<< /CropBox [100 100 500 800] >>", 40, 630, 200, 30)]
+        public void A_turned_or_cropped_page_converts_in_reading_order_and_an_area_around_a_line_gives_that_line(string entries, float x, float y, float width, float height)
+        {
+            string pdf = Path.Combine(TestSupport.Folder, "turned-" + x + ".pdf");
+            File.WriteAllText(pdf + ".ps", "/Helvetica findfont 14 scalefont setfont 150 700 moveto (Top area words) show 150 150 moveto (Bottom area words) show [ {ThisPage} " + entries + " /PUT pdfmark showpage");
+            TestSupport.Gs("-sDEVICE=pdfwrite -dAutoRotatePages=/None -o \"" + pdf + "\" \"" + pdf + ".ps\"");
+            string docx = Path.ChangeExtension(pdf, ".docx");
+            using (BelsaTra.Program.MainForm form = Open(pdf))
+            {
+                TestSupport.Call(form, "DoConvert", false, false);
+                Assert.Matches("Top area words.*Bottom area words", Text(docx));
+                File.Delete(docx);
+
+                PdfViewer viewer = TestSupport.Get<PdfViewer>(form, "pdfViewer1");
+                viewer.Model.PageSelections.Add(new PageSelection(viewer.Model.GetPageHolder(0), new RectangleF(x, y, width, height)));
+                viewer.PageViewContextMenu.Show(viewer, Point.Empty);
+                viewer.PageViewContextMenu.Items["myConvertStripMenuItem"].PerformClick();
+                viewer.PageViewContextMenu.Close();
+                Application.DoEvents();
+
+                Assert.Contains("Bottom area words", Text(docx));
+                Assert.DoesNotContain("Top", Text(docx));
             }
         }
     }

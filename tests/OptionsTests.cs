@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -139,6 +140,23 @@ namespace BelsaTra.Tests
             finally
             {
                 timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void The_dialog_offers_the_ribbons_OCR_languages()
+        {
+            using (BelsaTra.Program.MainForm form = TestSupport.StartMainForm())
+            {
+                List<string> ribbon = TestSupport.Get<ToolStripComboBox>(form, "ToolStripComboBoxOCR").Items.Cast<BelsaTra.Program.OcrComboItem>().Select(i => i.Code).ToList();
+                List<string> dialog = null;
+                Dialogs(d =>
+                {
+                    dialog = ((ComboBox)d.Controls.Find("ComboOcrLanguageID", true)[0]).Items.Cast<KeyValuePair<string, string>>().Select(i => i.Value).ToList();
+                    return DialogResult.Cancel;
+                }, () => TestSupport.Call(form, "DoShowOptions"));
+
+                Assert.Equal(ribbon, dialog);
             }
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -39,6 +41,50 @@ namespace BelsaTra.Tests
             string path = Path.Combine(Folder, name);
             File.WriteAllBytes(path, builder.Build());
             return path;
+        }
+
+        /// <summary>Runs ghostscript, which makes the protected, turned and 1-bit files.</summary>
+        public static void Gs(string arguments)
+        {
+            Process.Start(new ProcessStartInfo("gs", "-q " + arguments) { UseShellExecute = false }).WaitForExit();
+        }
+
+        /// <summary>
+        /// A PDF with user password "user" and owner password "owner"; the default permissions
+        /// forbid extraction.
+        /// </summary>
+        public static string Protected(string name, int permissions = -3904)
+        {
+            string plain = MakePdf("plain-" + name, "secret words");
+            string path = Path.Combine(Folder, name);
+            Gs("-sDEVICE=pdfwrite -sOwnerPassword=owner -sUserPassword=user -dEncryptionR=3 -dKeyLength=128 -dPermissions=" + permissions + " -o \"" + path + "\" \"" + plain + "\"");
+            return path;
+        }
+
+        /// <summary>Types text into the named box of the next modal dialog holding it, then answers OK.</summary>
+        public static void Fill(string box, string text, Action act)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            List<Form> before = Application.OpenForms.Cast<Form>().ToList();
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f) && f.Modal && f.Visible && f.Controls.Find(box, true).Length > 0);
+                if (form != null)
+                {
+                    timer.Stop();
+                    form.Controls.Find(box, true)[0].Text = text;
+                    form.DialogResult = DialogResult.OK;
+                }
+            };
+            timer.Start();
+            try
+            {
+                act();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
         }
 
         /// <summary>The main window as Program.Main builds it for files on the command line.</summary>

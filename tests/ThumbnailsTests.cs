@@ -49,7 +49,9 @@ namespace BelsaTra.Tests
             string target = Path.Combine(TestSupport.Folder, "thumbs.docx");
             BelsaTra.Program.MainForm form = StartOfficeForm(target);
             TestSupport.Call(form, "OpenThumbnailsFile", TestSupport.MakePdf("thumbs.pdf", "First page text", "Second page text"), 0, false);
-            TestSupport.Call(form, "OpenThumbnailsFile", MakePng("thumbs.png"), 2, false);
+            string png = Path.Combine(TestSupport.Folder, "thumbs.png");
+            TestSupport.Gs("-sDEVICE=pngmono -r20 -o \"" + png + "\" \"" + TestSupport.MakePdf("thumbs-scan.pdf", "scanned") + "\"");
+            TestSupport.Call(form, "OpenThumbnailsFile", png, 2, false);
             Assert.Equal(3, form.ThumbnailsView.Model.PagesCount);
 
             TestSupport.Get<ToolStripSplitButton>(form, "toolStripSavetoWord").PerformButtonClick();

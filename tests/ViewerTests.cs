@@ -52,13 +52,13 @@ namespace BelsaTra.Tests
         }
 
         [Fact]
-        public void Save_as_writes_a_copy_under_the_chosen_name()
+        public void Save_as_writes_a_PDF_copy_under_the_name_typed_without_its_extension()
         {
             string path = TestSupport.MakePdf("saveas.pdf", "a", "b");
             string copy = Path.Combine(TestSupport.Folder, "saveas-copy.pdf");
             using (BelsaTra.Program.MainForm form = TestSupport.StartMainForm(path))
             {
-                Type(copy, () => TestSupport.Call(form, "SaveFileAs"));
+                Type(Path.ChangeExtension(copy, null), () => TestSupport.Call(form, "SaveFileAs"));
 
                 using (var saved = UglyToad.PdfPig.PdfDocument.Open(copy))
                     Assert.Equal(2, saved.NumberOfPages);
@@ -172,6 +172,22 @@ namespace BelsaTra.Tests
             finally
             {
                 timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void Cancelling_a_recent_files_password_keeps_the_open_file_as_it_was()
+        {
+            string open = TestSupport.MakePdf("kept.pdf", "a", "b");
+            string locked = TestSupport.Protected("recent-locked.pdf");
+            using (BelsaTra.Program.MainForm form = TestSupport.StartMainForm(open))
+            {
+                TestSupport.Answer(DialogResult.Cancel, () => TestSupport.Call(form, "DoMRUItem", new ToolStripButton { Tag = locked }));
+                PdfViewer viewer = TestSupport.Get<PdfViewer>(form, "pdfViewer1");
+
+                Assert.Equal(open, viewer.OriginalPath);
+                Assert.Equal(2, viewer.PageCount);
+                Assert.Equal(new[] { "kept.pdf" }, viewer.FileList.Items.Cast<ListViewItem>().Select(i => i.Text));
             }
         }
     }

@@ -207,7 +207,8 @@ namespace BelsaTra.App.Options
     public class OptionsForm : DialogBase
     {
         private const OptionPanels BuildPanels = OptionPanels.TargetPanel | OptionPanels.ActionPanel | OptionPanels.GeneralPanel | OptionPanels.OCRPanel | OptionPanels.ReconstructionPanel;
-        private static readonly string[] OcrCodes = { "en", "fr", "de", "es", "it", "nl", "pt", "sv", "da", "fi", "nb", "pl" };
+        /// <summary>The OCR languages offered here and in the ribbon's OCR combo; "au" is automatic detection.</summary>
+        public static readonly string[] OcrLanguageCodes = { "au", "da", "nl", "en", "fi", "fr", "de", "it", "no", "pl", "pt", "ru", "es", "sv" };
         private static readonly string[] UiLanguages = { "", "en", "fr", "de", "es", "it", "nl", "pt", "ja" };
 
         private readonly TabControl tabs = new TabControl { Size = new Size(470, 300), Name = "TabControlOptions" };
@@ -263,7 +264,7 @@ namespace BelsaTra.App.Options
             if (visible.HasFlag(OptionPanels.OCRPanel))
             {
                 FlowLayoutPanel p = Page("Text recognition", OptionPanels.OCRPanel);
-                List<string> codes = (ocrLanguages ?? OcrCodes).Where(c => c != "au").ToList();
+                List<string> codes = (ocrLanguages ?? OcrLanguageCodes).Where(c => c != "au").ToList();
                 if (o.OcrLanguageID != "au" && !codes.Contains(o.OcrLanguageID))
                 {
                     codes.Add(o.OcrLanguageID);

@@ -93,7 +93,7 @@ namespace BelsaTra.Program.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to PDF and image files (*.pdf, *.jpg, *.jpeg, *.png, *.bmp, *.gif, *.tif, *.tiff)|*.pdf;*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff|PDF files (*.pdf)|*.pdf|Image files (*.jpg, *.jpeg, *.png, *.bmp, *.gif, *.tif, *.tiff)|*.jpg;*.jpeg;*.png;*.bmp;*.gif;*.tif;*.tiff|All files (*.*)|*.*.
+        ///   Looks up a localized string similar to PDF files (*.pdf)|*.pdf.
         /// </summary>
         internal static string ImportFileFilter {
             get {

@@ -12,6 +12,8 @@ using DocumentFormat.OpenXml.Packaging;
 using SolidFramework.Converters;
 using SolidFramework.Converters.Plumbing;
 using SolidFramework.Pdf;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.DocumentLayoutAnalysis.WordExtractor;
 using A = DocumentFormat.OpenXml.Drawing;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
@@ -55,11 +57,13 @@ namespace SolidFramework.Services
                     throw new OperationCanceledException();
                 }
                 var page = pig.GetPage(index + 1);
-                var words = page.GetWords().Where(w => !string.IsNullOrWhiteSpace(w.Text));
+                // PdfPig's default extractor leaves the letters of a turned page apart.
+                var words = (page.Rotation.Value == 0 ? page.GetWords() : page.GetWords(NearestNeighbourWordExtractor.Instance))
+                    .Where(w => !string.IsNullOrWhiteSpace(w.Text)).Select(w => (w.Text, Box: UserSpace(page, w.BoundingBox)));
                 if (areas != null && areas.Count > 0)
                 {
                     var mine = areas.Where(a => a.Page == index + 1).ToList();
-                    words = words.Where(w => mine.Any(a => Inside(a, w.BoundingBox.Centroid.X, w.BoundingBox.Centroid.Y)));
+                    words = words.Where(w => mine.Any(a => Inside(a, w.Box.Centroid.X, w.Box.Centroid.Y)));
                 }
                 bool turned = page.Rotation.Value % 180 != 0;
                 PageText text = new PageText { Width = turned ? page.Height : page.Width, Height = turned ? page.Width : page.Height };
@@ -73,29 +77,47 @@ namespace SolidFramework.Services
             return result;
         }
 
+        /// <summary>
+        /// PdfPig measures a word as the page is shown (turned by its rotation, from its crop
+        /// box's corner); areas and reading order are in the page's own user space.
+        /// </summary>
+        private static PdfRectangle UserSpace(UglyToad.PdfPig.Content.Page page, PdfRectangle box)
+        {
+            PdfRectangle crop = page.CropBox.Bounds;
+            PdfPoint c = box.Centroid;
+            switch (page.Rotation.Value)
+            {
+                case 90: c = new PdfPoint(crop.Right - c.Y, crop.Bottom + c.X); break;
+                case 180: c = new PdfPoint(crop.Right - c.X, crop.Top - c.Y); break;
+                case 270: c = new PdfPoint(crop.Left + c.Y, crop.Top - c.X); break;
+                default: c = new PdfPoint(crop.Left + c.X, crop.Bottom + c.Y); break;
+            }
+            return new PdfRectangle(c.X - box.Width / 2, c.Y - box.Height / 2, c.X + box.Width / 2, c.Y + box.Height / 2);
+        }
+
         private static bool Inside(SelectedArea a, double x, double y)
         {
             return x >= a.Location.X && x <= a.Location.X + a.Width && y >= a.Location.Y && y <= a.Location.Y + a.Height;
         }
 
         /// <summary>Words on about the same baseline make a line; lines run top to bottom.</summary>
-        private static List<string> Lines(List<UglyToad.PdfPig.Content.Word> words)
+        private static List<string> Lines(List<(string Text, PdfRectangle Box)> words)
         {
-            var lines = new List<List<UglyToad.PdfPig.Content.Word>>();
-            foreach (var word in words.OrderByDescending(w => w.BoundingBox.Centroid.Y).ThenBy(w => w.BoundingBox.Left))
+            var lines = new List<List<(string Text, PdfRectangle Box)>>();
+            foreach (var word in words.OrderByDescending(w => w.Box.Centroid.Y).ThenBy(w => w.Box.Left))
             {
                 var last = lines.LastOrDefault();
-                double h = Math.Max(1, word.BoundingBox.Height);
-                if (last != null && Math.Abs(last[0].BoundingBox.Centroid.Y - word.BoundingBox.Centroid.Y) <= Math.Max(2, Math.Min(h, last[0].BoundingBox.Height) * 0.5))
+                double h = Math.Max(1, word.Box.Height);
+                if (last != null && Math.Abs(last[0].Box.Centroid.Y - word.Box.Centroid.Y) <= Math.Max(2, Math.Min(h, last[0].Box.Height) * 0.5))
                 {
                     last.Add(word);
                 }
                 else
                 {
-                    lines.Add(new List<UglyToad.PdfPig.Content.Word> { word });
+                    lines.Add(new List<(string Text, PdfRectangle Box)> { word });
                 }
             }
-            return lines.Select(l => string.Join(" ", l.OrderBy(w => w.BoundingBox.Left).Select(w => w.Text))).ToList();
+            return lines.Select(l => string.Join(" ", l.OrderBy(w => w.Box.Left).Select(w => w.Text))).ToList();
         }
     }
 

@@ -45,7 +45,7 @@ namespace SolidFramework.Model.Pdf.Pages
                     float dx = image.HorizontalResolution > 1 ? image.HorizontalResolution : 96, dy = image.VerticalResolution > 1 ? image.VerticalResolution : 96;
                     source.ImageSize = new SizeF(image.Width * 72f / dx, image.Height * 72f / dy);
                     source.IsJpeg = image.RawFormat.Equals(ImageFormat.Jpeg);
-                    if (!source.IsJpeg && !image.RawFormat.Equals(ImageFormat.Png))
+                    if (!source.IsJpeg)
                     {
                         var png = new MemoryStream();
                         new Bitmap(image).Save(png, ImageFormat.Png);

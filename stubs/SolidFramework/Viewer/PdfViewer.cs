@@ -18,7 +18,7 @@ namespace SolidFramework.Forms
         private static readonly int[] Zooms = { 0, 0, 10, 25, 50, 75, 100, 125, 150, 200, 400 };
         private readonly ToolStrip toolbar = new ToolStrip { Name = "ViewerToolbar", GripStyle = ToolStripGripStyle.Hidden };
         private readonly ToolStrip searchBar = new ToolStrip { Name = "SearchToolbar", GripStyle = ToolStripGripStyle.Hidden, Visible = false };
-        private readonly ToolStripTextBox searchBox = new ToolStripTextBox { Name = "SearchText", Width = 200 };
+        private readonly ToolStripTextBox searchBox = new ToolStripTextBox { Name = "SearchText", AutoSize = false, Width = 200 };
         private readonly ToolStripLabel searchStatus = new ToolStripLabel();
         private readonly ToolStripLabel pageLabel = new ToolStripLabel();
         private readonly SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
@@ -272,9 +272,20 @@ namespace SolidFramework.Forms
             ListViewItem item = fileList.Items.Cast<ListViewItem>().FirstOrDefault(i => string.Equals(((FileListData)i.Tag).Path, path, StringComparison.OrdinalIgnoreCase));
             if (item == null)
             {
-                OpenPDFFiles(new[] { path });
-                item = fileList.Items.Count == 1 ? fileList.Items[0] : null;
-                if (item == null || string.IsNullOrEmpty(password))
+                // The list is replaced only once the file opens, so a cancelled password leaves the open file as it was.
+                item = AddFileItem(path);
+                if (!SetCurrentFile(item.Index))
+                {
+                    fileList.Items.Remove(item);
+                    return;
+                }
+                currentFile = 0;
+                foreach (ListViewItem other in fileList.Items.Cast<ListViewItem>().Where(i => i != item).ToList())
+                {
+                    fileList.Items.Remove(other);
+                }
+                UpdateFileListVisibility();
+                if (string.IsNullOrEmpty(password))
                 {
                     return;
                 }
