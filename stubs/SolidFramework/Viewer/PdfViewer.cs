@@ -18,7 +18,8 @@ namespace SolidFramework.Forms
         private static readonly int[] Zooms = { 0, 0, 10, 25, 50, 75, 100, 125, 150, 200, 400 };
         private readonly ToolStrip toolbar = new ToolStrip { Name = "ViewerToolbar", GripStyle = ToolStripGripStyle.Hidden };
         private readonly ToolStrip searchBar = new ToolStrip { Name = "SearchToolbar", GripStyle = ToolStripGripStyle.Hidden, Visible = false };
-        private readonly ToolStripTextBox searchBox = new ToolStripTextBox { Name = "SearchText", AutoSize = false, Width = 200 };
+        // Mono lays a ToolStripTextBox out 0 wide whatever its Width; a minimum size on its box keeps it.
+        private readonly ToolStripTextBox searchBox = new ToolStripTextBox { Name = "SearchText", Width = 200, TextBox = { MinimumSize = new Size(200, 0) } };
         private readonly ToolStripLabel searchStatus = new ToolStripLabel();
         private readonly ToolStripLabel pageLabel = new ToolStripLabel();
         private readonly SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
