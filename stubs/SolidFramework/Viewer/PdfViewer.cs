@@ -618,7 +618,8 @@ namespace SolidFramework.Forms
                     var box = hit.BoundingBox;
                     bool plain = PagesModelBase.NormalizeRotation(page.OriginalPdfPageRotation + page.ViewRotate) == 0;
                     SearchHitPage = plain ? index : -1;
-                    SearchHit = new RectangleF((float)box.Left - page.PdfVisibleBox.X, page.PdfVisibleBox.Bottom - (float)box.Top, (float)box.Width, (float)box.Height);
+                    // PdfPig measures the word from the crop box's corner already.
+                    SearchHit = new RectangleF((float)box.Left, page.PdfVisibleBox.Height - (float)box.Top, (float)box.Width, (float)box.Height);
                     searchStatus.Text = "Found on page " + (index + 1);
                     pageView.ScrollToPage(index);
                     pageView.Invalidate();
