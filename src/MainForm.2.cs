@@ -140,10 +140,10 @@ namespace BelsaTra.Program
 						}
 
 						// Runs after the type switch and can overwrite its text, so these statuses
-						// always show the not-PDF/A message, whatever the PdfType gave.
+						// always show the not-PDF/A message, whatever the PdfType gave; a compliant
+						// file keeps its detected type.
 						switch (validationEnvelope.PdfAStatus)
 						{
-							case PdfAConversionStatus.IsPdfaCompliant:
 							case PdfAConversionStatus.NotPdfA:
 							case PdfAConversionStatus.ValidationFailed:
 								

@@ -609,12 +609,13 @@ namespace BelsaTra.Program
             bool dontAskAgain = false;
             foreach (string path in paths)
             {
+                PagesModel model = null;
                 try
                 {
                     //  Merge the source document into a PagesModel and then save it
                     bool openFailed = false;
 
-                    PagesModel model = new PagesModel();
+                    model = new PagesModel();
                     {
                         model.OwnerForm = this;
                         model.PopupTitle = this.pdfViewer1.PopupTitle;
@@ -744,6 +745,11 @@ namespace BelsaTra.Program
                 }
                 catch (Exception)
                 {
+                    if (model != null)
+                    {
+                        model.Close();
+                        model.Dispose();
+                    }
                     SolidMessageBox dlg = new SolidMessageBox(this);
                     dlg.Content = "Unsupported file type " + path;
                     dlg.Text = this.pdfViewer1.PopupTitle;
@@ -780,11 +786,11 @@ namespace BelsaTra.Program
                     case ".DOC":
                     case ".RTF":
                     case ".TXT":
-                        allWord = false;
+                        allPowerPoint = false;
                         break;
                     case ".PPTX":
                     case ".PPT":
-                        allPowerPoint = false;
+                        allWord = false;
                         break;
                     default:
                         allPowerPoint = false;

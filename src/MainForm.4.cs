@@ -118,6 +118,7 @@ namespace BelsaTra.Program
                 }
             }
 
+            Utilities.FileDelete(tempPdfPath);
             return result;
         }
         /// <summary>

@@ -134,6 +134,7 @@ namespace BelsaTra.Program
 
 					// Translate the pagenumbers in the selectedareas given as we will just copy a subset and we need to save the right indexes
 					Dictionary<int, int> newownderPgidx = new Dictionary<int, int>();
+					List<SelectedArea> remapped = new List<SelectedArea>();
 					int der = 0;
 					foreach (Model.Pdf.Pages.PageSelection sel in this.pdfViewer1.Model.PageSelections)
 					{
@@ -151,13 +152,15 @@ namespace BelsaTra.Program
 							pdfDoc.Selection = cl;
 						}
 
-						// Correct the source index as we will OCR only what was selected
+						// Correct the source index as we will OCR only what was selected; an area
+						// already corrected is not matched again.
 						foreach (SelectedArea area in areas)
 						{
 							// area.Page is 1-based, while CurrentIndex is 0-based.
-							if (area.Page == sel.Page.CurrentIndex + 1)
+							if (area.Page == sel.Page.CurrentIndex + 1 && !remapped.Contains(area))
 							{
 								area.Page = newownderPgidx[sel.Page.CurrentIndex] + 1;
+								remapped.Add(area);
 							}
 						}
 					}
@@ -561,6 +564,7 @@ namespace BelsaTra.Program
 									SelectObject(bmpDC, hbitmap2);
 
 									BitBlt(hbitmap, 0, 0, image.Width, image.Height, bmpDC, 0, 0, TernaryRasterOperations.SRCCOPY);
+									DeleteObject(hbitmap2);
 
 									const uint cf_bitmap = 2;
 
@@ -573,6 +577,7 @@ namespace BelsaTra.Program
 								}
 
 								graphics.ReleaseHdc();
+								DeleteDC(hbitmap);
 							}
 						}
 
@@ -599,7 +604,7 @@ namespace BelsaTra.Program
 							{
 								// This seems to be needed so Word, GSheet pick the CSV up too
 								// No need for byte order mark
-								var bytes = Encoding.ASCII.GetBytes(values);
+								var bytes = Encoding.UTF8.GetBytes(values);
 
 								if (bytes.Length > 0)
 								{
@@ -658,7 +663,7 @@ namespace BelsaTra.Program
 							if (text.Length > 0)
 							{
 								// The clipboard offsets are byte offsets, so the body is searched in the UTF-8 bytes
-								string lowerText = text.ToLower();
+								string lowerText = text.ToLowerInvariant();
 								byte[] lowerBytes = Encoding.UTF8.GetBytes(lowerText);
 								int bodyStart = 0;
 								int bodyEnd = 0;
@@ -686,8 +691,9 @@ namespace BelsaTra.Program
 								int headerLength = 95 + 5 * Environment.NewLine.Length;
 								int startHtml = headerLength;
 								// This uses the byte length of the lowercased text. It equals the
-								// length of the bytes written below only while lowercasing leaves
-								// the UTF-8 length unchanged.
+								// length of the bytes written below while lowercasing leaves the
+								// UTF-8 length unchanged, which is why the invariant culture is used
+								// (a Turkish capital I would lowercase to a two-byte letter).
 								int endHtml = headerLength + lowerBytes.Length;
 								int startFragment = bodyStart + headerLength;
 								int endFragment = bodyEnd + headerLength;

@@ -66,6 +66,7 @@ namespace BelsaTra.Program
                     box.MessageIcon = MessageBoxIcon.Hand;
                     box.Execute();
 
+                    File.Delete(tempPath);
                     return;
                 }
             }

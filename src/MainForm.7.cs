@@ -854,11 +854,16 @@ namespace BelsaTra.Program
             if (Directory.Exists(tempFolder))
             {
                 // The htmlimages subfolder is always removed. The worker temp folder itself is
-                // deleted only when nothing else is left in it, and any failure there is ignored
-                // so closing goes on.
+                // deleted only when nothing else is left in it, and any failure in either is
+                // ignored so closing goes on.
                 string tempImagesFolder = Path.Combine(tempFolder, "htmlimages");
-                if (Directory.Exists(tempImagesFolder))
-                    Directory.Delete(tempImagesFolder, true);
+                try
+                {
+                    if (Directory.Exists(tempImagesFolder))
+                        Directory.Delete(tempImagesFolder, true);
+                }
+                catch (Exception)
+                { }
 
                 if (Directory.GetFiles(tempFolder, "*.*", SearchOption.AllDirectories).Length == 0)
                 {

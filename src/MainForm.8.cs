@@ -27,7 +27,7 @@ namespace BelsaTra.Program
         /// <summary>
         /// Saves the thumbnail pages through the work file, converting them to Word or RTF, or
         /// saving them directly as PDF. Returns false when the user cancels the dialog or the
-        /// progress form, and true otherwise, even when the conversion job did not succeed.
+        /// progress form, or when the conversion job does not succeed, and true otherwise.
         /// </summary>
         bool DoThumbnailsSave()
         {
@@ -85,10 +85,10 @@ namespace BelsaTra.Program
                 {
                     DisableCommands();
 
-                    // The extension comparison is case-sensitive and exact, so any other
-                    // extension, including an upper-case one, falls through to the PDF branch.
-                    if (Path.GetExtension(dlg.FileName) == ".docx" ||
-                        Path.GetExtension(dlg.FileName) == ".rtf")
+                    // The extension comparison ignores case; any other extension falls through to
+                    // the PDF branch.
+                    if (Path.GetExtension(dlg.FileName).ToLowerInvariant() == ".docx" ||
+                        Path.GetExtension(dlg.FileName).ToLowerInvariant() == ".rtf")
                     {
                         bool launchAssociated = false;
 
@@ -116,7 +116,7 @@ namespace BelsaTra.Program
                             jobEnvelope.MarkupAnnotConversionType = OptionsStorage.Current.Annotations ?
                                 MarkupAnnotConversionType.Office :
                                 MarkupAnnotConversionType.None;
-                            jobEnvelope.OutputType = Path.GetExtension(dlg.FileName) == ".docx" ?
+                            jobEnvelope.OutputType = Path.GetExtension(dlg.FileName).ToLowerInvariant() == ".docx" ?
                                 WordDocumentType.DocX : WordDocumentType.Rtf;
                             jobEnvelope.ReconstructionMode = OptionsStorage.Current.ReconstructionMode;
                             processor.SubmitJob(jobEnvelope);
@@ -144,6 +144,12 @@ namespace BelsaTra.Program
                                 launchAssociated = OptionsStorage.Current.LaunchAssociated && 
                                     !String.IsNullOrEmpty(SolidEnvironment.Word) &&
                                     this.OfficeCalledType == OfficeCalledType.None;
+                            }
+                            else
+                            {
+                                // Nothing was written, so the work file and the unsaved flag stay.
+                                EnableCommands();
+                                return false;
                             }
                         }
 
@@ -223,6 +229,11 @@ namespace BelsaTra.Program
                     if (jobEnvelope.Status == JobStatus.Success)
                     {
                         Utilities.FileCopy(jobEnvelope.OutputPaths[0], officeFileName, true);
+                    }
+                    else
+                    {
+                        EnableCommands();
+                        return false;
                     }
                 }
 

@@ -508,7 +508,7 @@ namespace BelsaTra.Program
                 {
                     if (results.Count == 1 && results.ContainsValue(ConversionStatus.ValidationFailure))
                     {
-                        string failureString = String.Format(Strings.FailedToSaveAs, Path.GetFileName(path), OptionsStorage.Current.PdfAValidationMode.ToString());
+                        string failureString = String.Format(Strings.FailedToSaveAs, Path.GetFileName(path), Utilities.ValidationModeToString(validationMode));
                         SolidMessageBox.Show(this, failureString, this.app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     else
@@ -527,6 +527,7 @@ namespace BelsaTra.Program
                 // A reopened file with no pages means the converted output is unusable.
                 if (this.pdfViewer1.Model.PagesCount == 0)
                 {
+                    this.PopUIUpdate(true);
                     throw new InvalidOperationException("Error in save as");
                 }
 

@@ -908,7 +908,7 @@ namespace BelsaTra.Program
             this.thumbnailsView.ThumbnailSize = 150;
             this.thumbnailsView.SelectedIndexChanged += new System.EventHandler(this.thumbnailsView_SelectedIndexChanged);
             this.startupControl.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-            this.startupControl.AutoScaleDimensions = new System.Drawing.SizeF(86F, 96F);
+            this.startupControl.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.startupControl.BackColor = System.Drawing.SystemColors.AppWorkspace;
             resources.ApplyResources(this.startupControl, "startupControl");
             this.startupControl.MRUManager = null;

@@ -112,14 +112,14 @@ namespace BelsaTra.Program
                         float adjustment = (float)(1f * heightTarget / imageSized.Height);
                         int newWidth = (int)(image.Width * adjustment);
                         // The new bitmap keeps the source pixel format. Every call at a different
-                        // height draws a fresh bitmap, and the Graphics object created for it is
-                        // not disposed here.
+                        // height draws a fresh bitmap.
                         imageSized = new Bitmap(newWidth, heightTarget, image.PixelFormat);
                         var g = Graphics.FromImage(imageSized);
                         g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                         g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                         g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                         g.DrawImage(image, new Rectangle(0, 0, newWidth, heightTarget));
+                        g.Dispose();
                     }
                     startupControl.ConvertButton.Image = imageSized;
                     break;
@@ -572,14 +572,14 @@ namespace BelsaTra.Program
         }
 
         /// <summary>
-        /// Runs on the worker thread. It saves the whole model, overwriting any existing file at
+        /// Runs on the worker thread. It saves the selected pages, overwriting any existing file at
         /// the chosen path, and then closes the progress form.
         /// </summary>
         static void DoExtraction(object arguments)
         {
             MainForm main = arguments as MainForm;
             var path = main.extractPath;
-            main.pdfViewer1.Model.Save(path, overwriteExisting: true);
+            main.pdfViewer1.Model.Save(path, overwriteExisting: true, saveAsCopy: false, selectionOnly: true);
             main.extractProgress.Finished();
         }
         private void myConvertStripMenuItem_Click(object sender, EventArgs e)
@@ -829,6 +829,7 @@ namespace BelsaTra.Program
                     }
                 }
             }
+            g.Dispose();
             // The drop-down is never narrower than the box itself.
             combo.DropDownWidth = width;
         }
@@ -872,11 +873,11 @@ namespace BelsaTra.Program
         private void LoadOCRCombo(ToolStripComboBox toolStripComboBox)
         {
             // This is the same list object as solidOcrLanguages, not a copy. The FineReader branch
-            // replaces that field's contents.
+            // fills a new list, so the built-in languages stay as they are.
             var ocrLanguages = solidOcrLanguages;
             if (OptionsStorage.Current.RecoveryEngine == TextRecoveryEngine.FineReader)
             {
-                ocrLanguages.Clear();
+                ocrLanguages = new StringsArray();
                 foreach (var item in modiOcrLanguages)
                 {
                     ocrLanguages.Add(item);

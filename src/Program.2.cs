@@ -146,9 +146,10 @@ namespace BelsaTra.Program
                     BelsaTra.App.Application appOffice = BelsaTra.App.Application.Instance;
                     appOffice.SetupApplicationLanguage();
 
-                    // Office mode reads the path from the second raw argument, not from the
-                    // filtered list, so the switch must come first and a path must follow it.
-                    MainForm mOffice = new MainForm(OfficeType, args[1]);
+                    // Office mode reads the path from the raw argument after the last office
+                    // switch, not from the filtered list; with none after it the path is null.
+                    int officeIndex = Array.FindLastIndex(args, a => new[] { "-OP", "-OI", "-OS" }.Contains(a.ToUpperInvariant()));
+                    MainForm mOffice = new MainForm(OfficeType, officeIndex + 1 < args.Length ? args[officeIndex + 1] : null);
 
                     Application.EnableVisualStyles();
 

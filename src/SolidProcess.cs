@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -36,6 +37,12 @@ namespace BelsaTra.Program
         /// ShowProgress recreate it when null, so reads outside the lock must use a captured copy.
         /// </summary>
         private ProgressForm progressDialog;
+
+        /// <summary>
+        /// Set on the worker thread when its routine throws; the calling thread rethrows it once
+        /// ShowProgress returns.
+        /// </summary>
+        private ExceptionDispatchInfo workerException;
 
         #endregion
 
@@ -299,8 +306,8 @@ namespace BelsaTra.Program
 
         /// <summary>
         /// Worker entry for ConvertTo. The conversion and the Word re-save share one ThreadLock
-        /// scope; Finished runs only if both finish without throwing, otherwise the modal dialog
-        /// stays open.
+        /// scope; Finished runs once both finish, and if either throws, RunWorker finishes the
+        /// dialog instead.
         /// </summary>
         private static void DoConvertTo(object arguments)
         {
@@ -568,10 +575,10 @@ namespace BelsaTra.Program
                                 // selected ones are added back below, and replaces any owner
                                 // password set just above.
                                 securityHandler.Permissions = AccessPermissions.None;
-                                // With only a permissions password, the open password is set to
-                                // the same string.
+                                // With only a permissions password, the file opens without a
+                                // password and the restrictions apply to everyone who opens it.
                                 if(securityHandler.OpenPassword == null)
-                                    securityHandler.OpenPassword = securityHandler.OwnerPassword;
+                                    securityHandler.OpenPassword = string.Empty;
                             }
                             securityHandler.EncryptionAlgorithm = OptionsStorage.Current.SecurityEncryptionAlgorithm;
                             if(OptionsStorage.Current.SecurityUsingPermissionsPassword)
@@ -633,8 +640,8 @@ namespace BelsaTra.Program
                     else
                     {
                         NativeError res = document.SaveProtected(securityHandler);
-                        // A failed protected save throws, so Finished is skipped and the progress
-                        // dialog stays open.
+                        // A failed protected save throws; RunWorker then finishes the progress
+                        // dialog and the caller rethrows.
                         if(res != NativeError.Success)
                             throw new InvalidOperationException();
                     }
@@ -645,20 +652,40 @@ namespace BelsaTra.Program
         }
 
         /// <summary>
+        /// Runs a worker routine. If it throws, the dialog is still finished and the exception is
+        /// kept for the calling thread, which rethrows it after ShowProgress.
+        /// </summary>
+        private static void RunWorker(ParameterizedThreadStart routine, object arguments)
+        {
+            SolidProcess process = arguments as SolidProcess;
+            try
+            {
+                routine(arguments);
+            }
+            catch(Exception exception)
+            {
+                process.workerException = ExceptionDispatchInfo.Capture(exception);
+                process.Finished();
+            }
+        }
+
+        /// <summary>
         /// Starts the conversion on a named STA background thread, then blocks in the modal
-        /// progress dialog until the worker calls Finished.
+        /// progress dialog until the worker calls Finished, and rethrows what the worker threw.
         /// </summary>
         public void ConvertTo(String path, Boolean overwrite)
         {
             Path = path;
             Overwrite = overwrite;
 
-            ParameterizedThreadStart proc = new ParameterizedThreadStart(DoConvertTo);
+            ParameterizedThreadStart proc = arguments => RunWorker(DoConvertTo, arguments);
             Thread thread = new Thread(proc);
             thread.SetApartmentState(ApartmentState.STA);
             thread.Name = "SolidProcess DoConvertTo";
             thread.Start(this);
             ShowProgress(Owner);
+            if(workerException != null)
+                workerException.Throw();
         }
 
         public void Transform(PdfDocument document)
@@ -666,12 +693,14 @@ namespace BelsaTra.Program
             PdfDocument = document;
             progressDialog = progressDialog ?? new ProgressForm();
 
-            ParameterizedThreadStart proc = new ParameterizedThreadStart(DoTransform);
+            ParameterizedThreadStart proc = arguments => RunWorker(DoTransform, arguments);
             Thread thread = new Thread(proc);
             thread.SetApartmentState(ApartmentState.STA);
             thread.Name = "SolidProcess DoTransform";
             thread.Start(this);
             ShowProgress(Owner);
+            if(workerException != null)
+                workerException.Throw();
         }
 
         /// <summary>
@@ -683,12 +712,14 @@ namespace BelsaTra.Program
             Options = optionsStorage;
             Producer = producer;
 
-            ParameterizedThreadStart proc = new ParameterizedThreadStart(DoApplyOptions);
+            ParameterizedThreadStart proc = arguments => RunWorker(DoApplyOptions, arguments);
             Thread thread = new Thread(proc);
             thread.SetApartmentState(ApartmentState.STA);
             thread.Name = "SolidProcess DoApplyOptions";
             thread.Start(this);
             ShowProgress(Owner);
+            if(workerException != null)
+                workerException.Throw();
         }
 
         #endregion

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using BelsaTra.App;
 using BelsaTra.App.Options;
+using SolidFramework.Converters.Plumbing;
 using Syncfusion.Windows.Forms.Tools;
 using Xunit;
 
@@ -53,6 +54,28 @@ namespace BelsaTra.Tests
                 {
                     OptionsStorage.Current.DetectTables = before;
                     OptionsStorage.Current.IsModified = true;
+                }
+            }
+        }
+
+        [Fact]
+        public void A_damaged_stored_reconstruction_mode_fails_one_ribbon_refresh_and_the_next_one_still_runs()
+        {
+            using (BelsaTra.Program.MainForm form = TestSupport.StartMainForm(TestSupport.MakePdf("damaged-mode.pdf", "a")))
+            {
+                ReconstructionMode before = OptionsStorage.Current.ReconstructionMode;
+                try
+                {
+                    OptionsStorage.Current.ReconstructionMode = (ReconstructionMode)9;
+                    Assert.IsType<InvalidOperationException>(Assert.Throws<TargetInvocationException>(() => TestSupport.Call(form, "UpdateUI")).InnerException);
+
+                    OptionsStorage.Current.ReconstructionMode = before == ReconstructionMode.Simple ? ReconstructionMode.Advanced : ReconstructionMode.Simple;
+                    TestSupport.Call(form, "UpdateUI");
+                    Assert.Equal(before == ReconstructionMode.Simple ? 1 : 2, TestSupport.Get<ToolStripComboBox>(form, "ToolStripComboBoxReconstructionMode").SelectedIndex);
+                }
+                finally
+                {
+                    OptionsStorage.Current.ReconstructionMode = before;
                 }
             }
         }

@@ -124,3 +124,13 @@ int BitBlt(void *dc, int x, int y, int width, int height, void *source, int sx, 
 {
     return 1;
 }
+
+int DeleteObject(void *object)
+{
+    return 1;
+}
+
+int DeleteDC(void *dc)
+{
+    return 1;
+}
