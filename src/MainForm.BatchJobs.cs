@@ -128,7 +128,7 @@ namespace BelsaTra.Program
 						{
 							case ValidationMode.Other:
 								
-								item.SubItems[1].Text = @global.NotPDFAMessage;
+								item.SubItems[1].Text = global.NotPDFAMessage;
 								break;
 
 							default:
@@ -147,7 +147,7 @@ namespace BelsaTra.Program
 							case PdfAConversionStatus.NotPdfA:
 							case PdfAConversionStatus.ValidationFailed:
 								
-								item.SubItems[1].Text = @global.NotPDFAMessage;
+								item.SubItems[1].Text = global.NotPDFAMessage;
 								break;
 
 							default:
@@ -156,7 +156,7 @@ namespace BelsaTra.Program
 					}
 					else
 					{
-						item.SubItems[1].Text = @global.Success;
+						item.SubItems[1].Text = global.Success;
 					}
 				}
 				else
@@ -198,11 +198,11 @@ namespace BelsaTra.Program
 
 			if ((keys & Keys.Control) == Keys.Control)
 			{
-				keyMap += @global.ControlKeyName + "+";
+				keyMap += global.ControlKeyName + "+";
 			}
 			else if ((keys & Keys.Alt) == Keys.Alt)
 			{
-				keyMap += @global.AltKeyName + "+";
+				keyMap += global.AltKeyName + "+";
 			}
 
 			Keys keyCode = keys & Keys.KeyCode;
@@ -219,22 +219,22 @@ namespace BelsaTra.Program
 
 				case Keys.Add:
 
-					keyMap += @global.PlusKeyName;
+					keyMap += global.PlusKeyName;
 					break;
 
 				case Keys.Subtract:
 
-					keyMap += @global.MinusKeyName;
+					keyMap += global.MinusKeyName;
 					break;
 
 				case Keys.PageUp:
 
-					keyMap += @global.PageUpKeyName;
+					keyMap += global.PageUpKeyName;
 					break;
 
 				case Keys.PageDown:
 
-					keyMap += @global.PageDownKeyName;
+					keyMap += global.PageDownKeyName;
 					break;
 
 				default:
@@ -243,9 +243,7 @@ namespace BelsaTra.Program
 					break;
 			}
 
-			toolTipText = toolTipText + " (" + keyMap + ")";
-
-			item.ToolTipText = toolTipText;
+			item.ToolTipText = toolTipText + " (" + keyMap + ")";
 		}
 
 		private void PushUIUpdate()

@@ -49,7 +49,7 @@ namespace BelsaTra.Program
 				}
 				catch (FileNotFoundException)
 				{
-					string msg = string.Format(@global.FileNotFound, pdfViewer1.Model.OriginalPath);
+					string msg = string.Format(global.FileNotFound, pdfViewer1.Model.OriginalPath);
 
 					var msgbox = new SolidMessageBox(this);
 					msgbox.Content = msg;
@@ -75,8 +75,8 @@ namespace BelsaTra.Program
 
 			// Get the owner password
 			string password = this.pdfViewer1.Model.ReadOnlyInfo.OpenPassword;
-			bool getOwnerPassword = GetNeedOwnerForConversion(true);
-			if (getOwnerPassword)
+			bool needOwnerPassword = GetNeedOwnerForConversion(true);
+			if (needOwnerPassword)
 			{
 				// if file needs an owner to convert
 				ListViewItem item = pdfViewer1.FileList.Items[pdfViewer1.GetCurrentFile()];
@@ -108,7 +108,7 @@ namespace BelsaTra.Program
 				}
 				else
 				{
-					areas = ConverttoSelectedAreas(this.pdfViewer1.Model.PageSelections);
+					areas = ConvertToSelectedAreas(this.pdfViewer1.Model.PageSelections);
 				}
 			}
 			else
@@ -123,33 +123,33 @@ namespace BelsaTra.Program
 				if (copyPages)
 				{
 					PagesArray sel = new PagesArray();
-					foreach (int arrayElement in this.pdfViewer1.Model.Selection)
-						sel.Add(arrayElement);
+					foreach (int pageIndex in this.pdfViewer1.Model.Selection)
+						sel.Add(pageIndex);
 
 					pdfDoc.Selection = sel;
 				}
 				else
 				{
-					areas = ConverttoSelectedAreas(this.pdfViewer1.Model.PageSelections);
+					areas = ConvertToSelectedAreas(this.pdfViewer1.Model.PageSelections);
 
 					// Translate the pagenumbers in the selectedareas given as we will just copy a subset and we need to save the right indexes
-					Dictionary<int, int> newownderPgidx = new Dictionary<int, int>();
+					Dictionary<int, int> subsetIndexByPage = new Dictionary<int, int>();
 					List<SelectedArea> remapped = new List<SelectedArea>();
-					int der = 0;
+					int nextSubsetIndex = 0;
 					foreach (Model.Pdf.Pages.PageSelection sel in this.pdfViewer1.Model.PageSelections)
 					{
-						if (!newownderPgidx.ContainsKey(sel.Page.CurrentIndex))
+						if (!subsetIndexByPage.ContainsKey(sel.Page.CurrentIndex))
 						{
-							newownderPgidx[sel.Page.CurrentIndex] = der;
-							der++;
+							subsetIndexByPage[sel.Page.CurrentIndex] = nextSubsetIndex;
+							nextSubsetIndex++;
 						}
 
 						// make sure the page is already selected
 						if (!pdfDoc.Selection.Contains(sel.Page.CurrentIndex))
 						{
-							PagesArray cl = pdfDoc.Selection;
-							cl.Add(sel.Page.CurrentIndex);
-							pdfDoc.Selection = cl;
+							PagesArray selection = pdfDoc.Selection;
+							selection.Add(sel.Page.CurrentIndex);
+							pdfDoc.Selection = selection;
 						}
 
 						// Correct the source index as we will OCR only what was selected; an area
@@ -159,7 +159,7 @@ namespace BelsaTra.Program
 							// area.Page is 1-based, while CurrentIndex is 0-based.
 							if (area.Page == sel.Page.CurrentIndex + 1 && !remapped.Contains(area))
 							{
-								area.Page = newownderPgidx[sel.Page.CurrentIndex] + 1;
+								area.Page = subsetIndexByPage[sel.Page.CurrentIndex] + 1;
 								remapped.Add(area);
 							}
 						}
@@ -174,8 +174,8 @@ namespace BelsaTra.Program
 			Logging.Instance.WriteLine("After Save Selection");
 
 			Bitmap image = null;
-			JobProcessor taskM = new JobProcessor(); // manages additional load
-			JobProcessor jobM = new JobProcessor(); // manages OCR
+			JobProcessor conversionProcessor = new JobProcessor(); // manages additional load
+			JobProcessor ocrProcessor = new JobProcessor(); // manages OCR
 			ToFullOcrPdfJobEnvelope pdfocr = new ToFullOcrPdfJobEnvelope();
 			PdfToTextJobEnvelope pdftext = new PdfToTextJobEnvelope();
 			PdfToImagesJobEnvelope pdfimages = new PdfToImagesJobEnvelope();
@@ -190,10 +190,10 @@ namespace BelsaTra.Program
 
 				// The output files are read after the progress dialog closes, so the jobs must not
 				// remove them when they finish.
-				jobM.KeepJobs = true; // Allows for reading the output files, we delete them manually, once done
-				taskM.KeepJobs = true; // Allows for reading the output files, we delete them manually, once done
+				ocrProcessor.KeepJobs = true; // Allows for reading the output files, we delete them manually, once done
+				conversionProcessor.KeepJobs = true; // Allows for reading the output files, we delete them manually, once done
 
-				jobM.WorkerCount = 1; // For simple conversions one machine / one thread is enough
+				ocrProcessor.WorkerCount = 1; // For simple conversions one machine / one thread is enough
 
 				// First OCR if they are selections, the OCR engine we use in the Task worker does not the selections so sends full pages for OCR
 				// So we need to OCR and update the output temp files first
@@ -202,12 +202,12 @@ namespace BelsaTra.Program
 					pdfocr.SourcePath = filename;
 					pdfocr.OcrLanguage = OptionsStorage.Current.OcrLanguageID;
 					pdfocr.OcrEngine = OptionsStorage.Current.RecoveryEngine;
-					jobM.SubmitJob(pdfocr);
+					ocrProcessor.SubmitJob(pdfocr);
 
 					ProgressForm progress = new ProgressForm();
 					progress.DockControl = this.dockControl;
 
-					progress.SetProgressByMultipleJobs(jobM);
+					progress.SetProgressByMultipleJobs(ocrProcessor);
 					progress.ShowDialog(this);
 					if (progress.Cancelled)
 					{
@@ -241,12 +241,12 @@ namespace BelsaTra.Program
 
 				pdftext.NseMode = OptionsStorage.Current.TextRecoveryNSE;
 
-				pdftext.Encoding = Encoding.GetEncoding(65001);
+				pdftext.Encoding = Encoding.UTF8;
 				pdftext.LineLength = OptionsStorage.Current.TextLineLength;
 				pdftext.LineTerminator = OptionsStorage.Current.TextTerminator;
 
 				pdftext.SourcePath = filename;
-				taskM.SubmitJob(pdftext);
+				conversionProcessor.SubmitJob(pdftext);
 
                 // The picture is rendered only when there is exactly one area or exactly one
                 // selected page. In every other case imageCreated is preset so the RTF step can
@@ -272,7 +272,7 @@ namespace BelsaTra.Program
 					pdfimages.OutputType = ImageDocumentType.Png;
 					pdfimages.PageDPI = 300;
 
-					taskM.SubmitJob(pdfimages);
+					conversionProcessor.SubmitJob(pdfimages);
 				}
 				else
 				{
@@ -285,13 +285,13 @@ namespace BelsaTra.Program
 					pdfcsv.PageRange = pageRange;
 
 					pdfcsv.SourcePath = filename;
-					pdfcsv.Encoding = Encoding.GetEncoding(65001);
+					pdfcsv.Encoding = Encoding.UTF8;
 					pdfcsv.LineTerminator = LineTerminator.Windows;
 					pdfcsv.Delimiter = DelimiterOptions.Comma;
 					pdfcsv.OcrMode = TextRecovery.Disabled; // Never OCR again
 					pdfcsv.NseMode = OptionsStorage.Current.TextRecoveryNSE;
 
-					taskM.SubmitJob(pdfcsv);
+					conversionProcessor.SubmitJob(pdfcsv);
 				}
 
 				// Copy to the Clipboard a formated Html if it does not have images
@@ -307,7 +307,7 @@ namespace BelsaTra.Program
 					pdfhtml.OcrMode = TextRecovery.Disabled; // Never OCR again
 					pdfhtml.NseMode = OptionsStorage.Current.TextRecoveryNSE;
 
-					taskM.SubmitJob(pdfhtml);
+					conversionProcessor.SubmitJob(pdfhtml);
 				}
 
 				if (capabilities.PDFtoWord)
@@ -328,13 +328,13 @@ namespace BelsaTra.Program
 					pdfword.DetectTables = OptionsStorage.Current.DetectTables;
 
 					pdfword.MarkupAnnotConversionType = OptionsStorage.Current.Annotations ? MarkupAnnotConversionType.Text : MarkupAnnotConversionType.Never;
-					taskM.SubmitJob(pdfword);
+					conversionProcessor.SubmitJob(pdfword);
 				}
 
 				ProgressForm progressTempFile = new ProgressForm();
 				progressTempFile.DockControl = this.dockControl;
 
-				progressTempFile.SetProgressByMultipleJobs(taskM);
+				progressTempFile.SetProgressByMultipleJobs(conversionProcessor);
 				progressTempFile.ShowDialog(this);
 
 				if (!progressTempFile.Cancelled)
@@ -422,11 +422,11 @@ namespace BelsaTra.Program
 								SelectedArea theArea = areas[0];
 
 								// Get the page
-								SolidFramework.Model.Pdf.Pages.PageSelection t = this.pdfViewer1.Model.PageSelections[0] as SolidFramework.Model.Pdf.Pages.PageSelection;
-								var pg = t.Page;
-								var pdfPage = pg as Model.Pdf.Pages.PdfPageHolder;
+								SolidFramework.Model.Pdf.Pages.PageSelection pageSelection = this.pdfViewer1.Model.PageSelections[0] as SolidFramework.Model.Pdf.Pages.PageSelection;
+								var page = pageSelection.Page;
+								var pdfPage = page as Model.Pdf.Pages.PdfPageHolder;
 
-								int angle = pg.ViewRotate;
+								int angle = page.ViewRotate;
 
 								if (pdfPage != null)
 								{
@@ -445,19 +445,19 @@ namespace BelsaTra.Program
 								}
 
 								// This is the image that was created
-								Image realimage = Image.FromFile(bitmapName);
+								Image renderedImage = Image.FromFile(bitmapName);
 
 								// Pixels per page unit
-								var multipliy = realimage.Width / pg.Width;
+								var pixelsPerUnit = renderedImage.Width / page.Width;
 
 								// Page Rotation, Manual rotation, Selections rotation
 
 								// As we are doing and internal copy we disregard the mirror result so we first
 								// calculate the selection in the space the image was created in
-								int left = (int)(theArea.Location.X * multipliy);
-								int top = (int)(theArea.Location.Y * multipliy);
-								int width = (int)(theArea.Width * multipliy);
-								int height = (int)(theArea.Height * multipliy);
+								int left = (int)(theArea.Location.X * pixelsPerUnit);
+								int top = (int)(theArea.Location.Y * pixelsPerUnit);
+								int width = (int)(theArea.Width * pixelsPerUnit);
+								int height = (int)(theArea.Height * pixelsPerUnit);
 
 								switch (angle)
 								{
@@ -467,9 +467,9 @@ namespace BelsaTra.Program
 											// The point is moved to the image centre, turned by a
 											// half turn, and moved back. This mirrors the
 											// selection within the rendered image.
-											Matrix matrix = new Matrix(1, 0, 0, 1, -realimage.Width / 2, -realimage.Height / 2);
+											Matrix matrix = new Matrix(1, 0, 0, 1, -renderedImage.Width / 2, -renderedImage.Height / 2);
 											matrix.Multiply(new Matrix(-1, 0, 0, -1, 0, 0), MatrixOrder.Append);
-											matrix.Multiply(new Matrix(1, 0, 0, 1, realimage.Width / 2, realimage.Height / 2), MatrixOrder.Append);
+											matrix.Multiply(new Matrix(1, 0, 0, 1, renderedImage.Width / 2, renderedImage.Height / 2), MatrixOrder.Append);
 
 											Point[] points = new Point[] { new Point(left, top), new Point(left + width, top + height) };
 											matrix.TransformPoints(points);
@@ -482,7 +482,7 @@ namespace BelsaTra.Program
 											// The selection's y is measured from the bottom of the
 											// page, while bitmap rows start at the top, so top is
 											// flipped against the image height.
-											top = realimage.Height - (top + height);
+											top = renderedImage.Height - (top + height);
 										}
 										break;
 
@@ -492,9 +492,9 @@ namespace BelsaTra.Program
 											// swapped on the way in and width/height on the way
 											// out, because the rendered image is already rotated
 											// relative to the page.
-											Matrix matrix = new Matrix(1, 0, 0, 1, -realimage.Height / 2, -realimage.Width / 2);
+											Matrix matrix = new Matrix(1, 0, 0, 1, -renderedImage.Height / 2, -renderedImage.Width / 2);
 											matrix.Multiply(new Matrix(0, -1, 1, 0, 0, 0), MatrixOrder.Append);
-											matrix.Multiply(new Matrix(1, 0, 0, 1, realimage.Width / 2, realimage.Height / 2), MatrixOrder.Append);
+											matrix.Multiply(new Matrix(1, 0, 0, 1, renderedImage.Width / 2, renderedImage.Height / 2), MatrixOrder.Append);
 
 											Point[] points = new Point[] { new Point(left, top), new Point(left + width, top + height) };
 											matrix.TransformPoints(points);
@@ -504,16 +504,16 @@ namespace BelsaTra.Program
 											width = Math.Abs(points[0].X - points[1].X);
 											height = Math.Abs(points[0].Y - points[1].Y);
 
-											top = realimage.Height - (top + height); // adjust top
+											top = renderedImage.Height - (top + height); // adjust top
 										}
 										break;
 
 									case -90:
 									case 270:
 										{
-											Matrix matrix = new Matrix(1, 0, 0, 1, -realimage.Height / 2, -realimage.Width / 2);
+											Matrix matrix = new Matrix(1, 0, 0, 1, -renderedImage.Height / 2, -renderedImage.Width / 2);
 											matrix.Multiply(new Matrix(0, 1, -1, 0, 0, 0), MatrixOrder.Append);
-											matrix.Multiply(new Matrix(1, 0, 0, 1, realimage.Width / 2, realimage.Height / 2), MatrixOrder.Append);
+											matrix.Multiply(new Matrix(1, 0, 0, 1, renderedImage.Width / 2, renderedImage.Height / 2), MatrixOrder.Append);
 
 											Point[] points = new Point[] { new Point(left, top), new Point(left + width, top + height) };
 											matrix.TransformPoints(points);
@@ -523,14 +523,14 @@ namespace BelsaTra.Program
 											width = Math.Abs(points[0].X - points[1].X);
 											height = Math.Abs(points[0].Y - points[1].Y);
 
-											top = realimage.Height - (top + height); // adjust top
+											top = renderedImage.Height - (top + height); // adjust top
 										}
 										break;
 
 									default:
 										// With no rotation, only the bottom-up y needs flipping
 										// into the top-down rows of the bitmap.
-										top = realimage.Height - (top + height); // adjust top
+										top = renderedImage.Height - (top + height); // adjust top
 										break;
 								}
 
@@ -542,42 +542,42 @@ namespace BelsaTra.Program
 								image = new Bitmap(width, height);
 
 								Graphics g = Graphics.FromImage(image);
-								g.DrawImage(realimage, destRect, rect, GraphicsUnit.Pixel);
+								g.DrawImage(renderedImage, destRect, rect, GraphicsUnit.Pixel);
 
 								// Clean
-								realimage.Dispose();
+								renderedImage.Dispose();
 								g.Dispose();
 							}
 
 							using (Graphics graphics = CreateGraphics())
 							{
-								IntPtr imageDC = graphics.GetHdc();
-								IntPtr hbitmap = CreateCompatibleDC(imageDC);
-								IntPtr holdimage = CreateCompatibleBitmap(imageDC, image.Width, image.Height);
-								SelectObject(hbitmap, holdimage);
+								IntPtr screenDC = graphics.GetHdc();
+								IntPtr memoryDC = CreateCompatibleDC(screenDC);
+								IntPtr clipboardBitmap = CreateCompatibleBitmap(screenDC, image.Width, image.Height);
+								SelectObject(memoryDC, clipboardBitmap);
 
 								using (Graphics bitmapGraphics = Graphics.FromImage(image))
 								{
 									IntPtr bmpDC = bitmapGraphics.GetHdc();
-									IntPtr hbitmap2 = image.GetHbitmap();
+									IntPtr imageBitmap = image.GetHbitmap();
 
-									SelectObject(bmpDC, hbitmap2);
+									SelectObject(bmpDC, imageBitmap);
 
-									BitBlt(hbitmap, 0, 0, image.Width, image.Height, bmpDC, 0, 0, TernaryRasterOperations.SRCCOPY);
-									DeleteObject(hbitmap2);
+									BitBlt(memoryDC, 0, 0, image.Width, image.Height, bmpDC, 0, 0, TernaryRasterOperations.SRCCOPY);
+									DeleteObject(imageBitmap);
 
 									const uint cf_bitmap = 2;
 
 									// On success the clipboard owns the bitmap handle. The bitmap
 									// was filled from the image through BitBlt into a
 									// screen-compatible DC.
-									SetClipboardData(cf_bitmap, holdimage);
+									SetClipboardData(cf_bitmap, clipboardBitmap);
 
 									bitmapGraphics.ReleaseHdc(bmpDC);
 								}
 
 								graphics.ReleaseHdc();
-								DeleteDC(hbitmap);
+								DeleteDC(memoryDC);
 							}
 						}
 
@@ -586,25 +586,25 @@ namespace BelsaTra.Program
 						// Copy the CSV to the clipboard so we can paste it in other applications such as Word
 						if (textCreated && pdfcsv.Status == JobStatus.Completed && pdfcsv.OutputPaths.Count >= 1)
 						{
-							string values = string.Empty;
+							string csv = string.Empty;
 							// Each CSV output file, presumably one per table, is joined to the
 							// next with a blank line.
-							foreach (string value in pdfcsv.OutputPaths)
+							foreach (string csvPath in pdfcsv.OutputPaths)
 							{
-								if (values.Length > 0)
+								if (csv.Length > 0)
 								{
-									values += Environment.NewLine;
-									values += Environment.NewLine;
+									csv += Environment.NewLine;
+									csv += Environment.NewLine;
 								}
 
-								values += File.ReadAllText(value, Encoding.UTF8);
+								csv += File.ReadAllText(csvPath, Encoding.UTF8);
 							}
 
-							if (values.Length > 0)
+							if (csv.Length > 0)
 							{
 								// This seems to be needed so Word, GSheet pick the CSV up too
 								// No need for byte order mark
-								var bytes = Encoding.UTF8.GetBytes(values);
+								var bytes = Encoding.UTF8.GetBytes(csv);
 
 								if (bytes.Length > 0)
 								{
@@ -631,33 +631,33 @@ namespace BelsaTra.Program
 							text = text.Trim();
 
 							// We need images, they are copied to a temp sub-folder named after the file and the html points to them
-							string columnTempFolder = Utilities.GetWorkerTempFolder(Process.GetCurrentProcess().Id);
-							string filenameWitoutExtension = Path.GetFileNameWithoutExtension(htmlFilename);
+							string imagesTempFolder = Utilities.GetWorkerTempFolder(Process.GetCurrentProcess().Id);
+							string filenameWithoutExtension = Path.GetFileNameWithoutExtension(htmlFilename);
 
 							// Where the images are going to be temporary located
-							columnTempFolder = Path.Combine(columnTempFolder, "htmlimages");
-							columnTempFolder = Path.Combine(columnTempFolder, filenameWitoutExtension);
+							imagesTempFolder = Path.Combine(imagesTempFolder, "htmlimages");
+							imagesTempFolder = Path.Combine(imagesTempFolder, filenameWithoutExtension);
 
 							// Try to find the path
 							string parentFolder = Path.GetDirectoryName(htmlFilename);
-							parentFolder = Path.Combine(parentFolder, filenameWitoutExtension);
+							parentFolder = Path.Combine(parentFolder, filenameWithoutExtension);
 
 							if (Directory.Exists(parentFolder))
 							{
-								Directory.CreateDirectory(columnTempFolder);
+								Directory.CreateDirectory(imagesTempFolder);
 								foreach (string file in Directory.GetFiles(parentFolder, "*.*", SearchOption.TopDirectoryOnly))
 								{
-									string fileTempName = Path.Combine(columnTempFolder, Path.GetFileName(file));
+									string fileTempName = Path.Combine(imagesTempFolder, Path.GetFileName(file));
 									File.Copy(file, fileTempName, true);
 								}
 
-								columnTempFolder = columnTempFolder.Replace("\\", "/");
+								imagesTempFolder = imagesTempFolder.Replace("\\", "/");
 
 								// GDocs expects html file:/// so we have to change from this
 								// <img width="428" height="282" alt="image" src="imag293c2f23573448e19f0f37a02528712b_0-0-300-300.jpg"
 								// TO THIS
 								// <img width="428" height="282" alt="image" src="file:///htmltempappstate/XXXXXXX_0-0-300-300.jpg"
-								text = text.Replace("alt=\"image\" src=\"" + filenameWitoutExtension, "alt=\"image\" src=\"file:///" + columnTempFolder);
+								text = text.Replace("alt=\"image\" src=\"" + filenameWithoutExtension, "alt=\"image\" src=\"file:///" + imagesTempFolder);
 							}
 
 							if (text.Length > 0)
@@ -770,8 +770,8 @@ namespace BelsaTra.Program
 				pdfhtml.Dispose();
 				pdfword.Dispose();
 
-				jobM.Close();
-				taskM.Close();
+				ocrProcessor.Close();
+				conversionProcessor.Close();
 
 				Logging.Instance.WriteLine("After Close");
 

@@ -173,7 +173,7 @@ namespace BelsaTra.Program
                 }
             }
 
-            SelectedAreas areaSelections = ConverttoSelectedAreas(pageSelections);
+            SelectedAreas areaSelections = ConvertToSelectedAreas(pageSelections);
 
             bool prompt2 = OptionsStorage.Current.PromptForOptions;
             // PDF/A has no options prompt either. Cancelling the options dialog aborts the
@@ -846,10 +846,10 @@ namespace BelsaTra.Program
 
         private void batchConvertButton_Click(object sender, EventArgs e)
         {
-            BeginInvoke(new MethodNoArguments(DobatchConvertButton));
+            BeginInvoke(new MethodNoArguments(DoBatchConvertButton));
         }
 
-        private void DobatchConvertButton()
+        private void DoBatchConvertButton()
         {
             DisableCommands();
             DoConvert(true, false);

@@ -502,10 +502,10 @@ namespace BelsaTra.Program
 
         private void myExtractStripMenuItem_Click(object sender, EventArgs e)
         {
-            BeginInvoke(new MethodNoArguments(DomyExtractStripMenuItem));
+            BeginInvoke(new MethodNoArguments(DoMyExtractStripMenuItem));
         }
 
-        private void DomyExtractStripMenuItem()
+        private void DoMyExtractStripMenuItem()
         {
             var dialog = new SolidFramework.Forms.SolidSaveFileDialog(this);
             dialog.Filter = global.ImportFileFilter;
@@ -540,11 +540,10 @@ namespace BelsaTra.Program
 
             // Setup the thread
             this.extractPath = dialog.FileName;
-            ParameterizedThreadStart fparam = new ParameterizedThreadStart(DoExtraction);
 
             // Start the thread extracting pages
             Thread t = new Thread(new ParameterizedThreadStart(DoExtraction));
-            t.Name = "DomyExtractStripMenuItem DoExtraction";
+            t.Name = "DoMyExtractStripMenuItem DoExtraction";
             t.Start(this);
 
             // The viewer is silenced while the model is saved on another thread, and the UI update
@@ -584,10 +583,10 @@ namespace BelsaTra.Program
         }
         private void myConvertStripMenuItem_Click(object sender, EventArgs e)
         {
-            BeginInvoke(new MethodNoArguments(DomyConvertStripMenuItem));
+            BeginInvoke(new MethodNoArguments(DoMyConvertStripMenuItem));
         }
 
-        private void DomyConvertStripMenuItem()
+        private void DoMyConvertStripMenuItem()
         {
             DisableCommands();
             // Only the selected pages are converted, using the single-format path.

@@ -202,10 +202,10 @@ namespace BelsaTra.Program
 
         void scanWithOptionsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            BeginInvoke(new MethodNoArguments(DoscanWithOptionsToolStripMenuItem));
+            BeginInvoke(new MethodNoArguments(DoScanWithOptionsToolStripMenuItem));
         }
 
-        void DoscanWithOptionsToolStripMenuItem()
+        void DoScanWithOptionsToolStripMenuItem()
         {
             // Same rule as the menu item above: Cancel stops the command, and any other result
             // starts a scan with the chosen options.
@@ -277,8 +277,7 @@ namespace BelsaTra.Program
         {
             // SelectedScanner is dereferenced without a check, so a scanner must already be
             // selected before this method is called.
-            string currentScanner = scanners.SelectedScanner.Name;
-            UpdateSelectedScannerRegistry(currentScanner);
+            UpdateSelectedScannerRegistry(scanners.SelectedScanner.Name);
             DisableCommands();
             scanners.Start();
         }

@@ -101,12 +101,10 @@ namespace BelsaTra.Program
 
                     if (needPassword)
                     {
-                        string name = Path.GetFileName(pdfPath);
-                        using (PasswordForm form = new PasswordForm(name))
+                        using (PasswordForm form = new PasswordForm(Path.GetFileName(pdfPath)))
                         {
                             form.Prompt = Utilities.ProcessResourceTags(BelsaTra.App.Properties.Resources.Cmn_Label_OwnerPasswordColon);
-                            DialogResult dlgResult = form.ShowDialog(this);
-                            if (DialogResult.OK == dlgResult)
+                            if (form.ShowDialog(this) == DialogResult.OK)
                             {
                                 password = form.Password;
                                 continue;
@@ -145,7 +143,7 @@ namespace BelsaTra.Program
         /// <summary>
         /// Returns null for null input and an empty collection for an empty one.
         /// </summary>
-        private SelectedAreas ConverttoSelectedAreas(PageSelectionsCollection pageSelections)
+        private SelectedAreas ConvertToSelectedAreas(PageSelectionsCollection pageSelections)
         {
             SelectedAreas selectedAreas = null;
             if (pageSelections != null)
@@ -228,9 +226,7 @@ namespace BelsaTra.Program
                     }
 
                     // Page numbers in the result are one-based.
-                    SelectedArea selectedArea = new SelectedArea(selection.Page.CurrentIndex + 1, areaLeftTopX, areaLeftTopY, areaWidth, areaHeight);
-
-                    selectedAreas.Add(selectedArea);
+                    selectedAreas.Add(new SelectedArea(selection.Page.CurrentIndex + 1, areaLeftTopX, areaLeftTopY, areaWidth, areaHeight));
                 }
             }
 

@@ -399,10 +399,7 @@ namespace BelsaTra.Program
         /// </summary>
         private void pdfViewer1_PostSaveProcessing(object sender, SolidFramework.Model.Pdf.Pages.PostSaveProcessingEventArgs e)
         {
-            bool pdfACreateAlways = OptionsStorage.Current.PdfACreateAlways;
-            ValidationMode pdfAValidationMode = OptionsStorage.Current.PdfAValidationMode;
-            PagesModel model = e.Model;
-            PostSaveProcessing(model, e.WasUntitled, pdfACreateAlways, pdfAValidationMode);
+            PostSaveProcessing(e.Model, e.WasUntitled, OptionsStorage.Current.PdfACreateAlways, OptionsStorage.Current.PdfAValidationMode);
         }
 
         /// <summary>
@@ -445,26 +442,26 @@ namespace BelsaTra.Program
             ok &= OfficeCalledType == OfficeCalledType.None;
             if (ok)
             {
-                bool tmpOk = false;
+                bool accepted = false;
                 Array files = (System.Array)e.Data.GetData(DataFormats.FileDrop);
                 List<string> droppableTypes = GetDroppableTypes();
                 bool doPDF = false;
                 int sdamCount = 0;
-                foreach (string tmpFile in files)
+                foreach (string droppedFile in files)
                 {
                     // The extension is lower-cased with the invariant culture so the lookup in the
                     // droppable list does not depend on the user's locale.
-                    string tmpFileExt = Path.GetExtension(tmpFile).ToLower(CultureInfo.InvariantCulture);
+                    string droppedFileExt = Path.GetExtension(droppedFile).ToLower(CultureInfo.InvariantCulture);
                     bool validExtension = false;
 
-                    if (droppableTypes.Contains(tmpFileExt))
+                    if (droppableTypes.Contains(droppedFileExt))
                     {
-                        tmpOk = true;
+                        accepted = true;
                         validExtension = true;
                     }
 
                     // Convert to PDF file types
-                    if(tmpFileExt.ToLower() != ".pdf")
+                    if(droppedFileExt.ToLower() != ".pdf")
                     {
                         // Once a non-PDF file is seen, doPDF stays as it is for the rest of the
                         // list. One such file is enough to make the whole drop count as a creation
@@ -478,14 +475,14 @@ namespace BelsaTra.Program
                         // verb for it, because it can then be turned into PDF by printing.
                         if (doPDF)
                         {
-                            ProcessStartInfo printCheck = new ProcessStartInfo(tmpFile);
-                            if (File.Exists(tmpFile))
+                            ProcessStartInfo printCheck = new ProcessStartInfo(droppedFile);
+                            if (File.Exists(droppedFile))
                             {
-                                foreach (string str in printCheck.Verbs)
+                                foreach (string verb in printCheck.Verbs)
                                 {
-                                    if (str.ToUpperInvariant() == "PRINT")
+                                    if (verb.ToUpperInvariant() == "PRINT")
                                     {
-                                        tmpOk = true;
+                                        accepted = true;
                                         validExtension = true;
                                         break;
                                     }
@@ -494,9 +491,9 @@ namespace BelsaTra.Program
                         }
                     }
 
-                    if(tmpFileExt.ToUpperInvariant() == ".SDAM")
+                    if(droppedFileExt.ToUpperInvariant() == ".SDAM")
                     {
-                        tmpOk = true;
+                        accepted = true;
                         sdamCount++;
                     }
                 }
@@ -504,9 +501,9 @@ namespace BelsaTra.Program
                 // More than one .sdam file in a single drop rejects the whole drop, even when
                 // other files were accepted.
                 if (sdamCount > 1)
-                    tmpOk = false;
+                    accepted = false;
 
-                if (tmpOk)
+                if (accepted)
                 {
                     // The effect tells the source what the drop will do. Copy is shown when files
                     // go to PDF creation, Move otherwise.
@@ -528,7 +525,7 @@ namespace BelsaTra.Program
                 Array files = (System.Array)e.Data.GetData(DataFormats.FileDrop);
                 if (files != null)
                 {
-                    List<string> tmpFiles = new List<string>();
+                    List<string> filesToOpen = new List<string>();
                     List<string> droppableTypes = GetDroppableTypes();
                     for (int i = 0; i < files.Length; i++)
                     {
@@ -543,11 +540,11 @@ namespace BelsaTra.Program
                             ProcessStartInfo printCheck = new ProcessStartInfo(droppedFile);
                             if (File.Exists(droppedFile))
                             {
-                                foreach (string str in printCheck.Verbs)
+                                foreach (string verb in printCheck.Verbs)
                                 {
-                                    if (str.ToUpperInvariant() == "PRINT")
+                                    if (verb.ToUpperInvariant() == "PRINT")
                                     {
-                                        tmpFiles.Add(droppedFile);
+                                        filesToOpen.Add(droppedFile);
                                         break;
                                     }
                                 }
@@ -558,20 +555,20 @@ namespace BelsaTra.Program
                             // Don't add empty files to the list of files to open
                             if (!String.IsNullOrEmpty(droppedFile))
                             {
-                                tmpFiles.Add(droppedFile);
+                                filesToOpen.Add(droppedFile);
                             }
                         }
 
                         if(droppedFileExt.ToUpperInvariant() == ".SDAM")
                         {
-                            tmpFiles.Add(droppedFile);
+                            filesToOpen.Add(droppedFile);
                         }
                     }
 
                     // A drop where no file passes is ignored without any message.
-                    if (tmpFiles.Count > 0)
+                    if (filesToOpen.Count > 0)
                     {
-                        HandleDroppedFiles(tmpFiles);
+                        HandleDroppedFiles(filesToOpen);
                     }
                 }
             }
@@ -595,8 +592,7 @@ namespace BelsaTra.Program
         /// </summary>
         protected override bool ProcessCmdKey(ref Message message, Keys keys)
         {
-            bool result = base.ProcessCmdKey(ref message, keys);
-            if (result)
+            if (base.ProcessCmdKey(ref message, keys))
                 return true;
 
             // While commands are disabled by DisableCommands, none of these shortcuts run.
@@ -675,11 +671,10 @@ namespace BelsaTra.Program
                 }
             }
 
-            IPageSource source = null;
-            source = this.thumbnailsView.Model.CreateSource(path, ((AccessPermissions)((((AccessPermissions.Extraction | AccessPermissions.Print)
-                                | AccessPermissions.FillInAcroFormFields)
-                                | AccessPermissions.AccessibilityExtraction)
-                                | AccessPermissions.FilePrinting)), string.Empty);
+            IPageSource source = this.thumbnailsView.Model.CreateSource(path, AccessPermissions.Extraction | AccessPermissions.Print
+                                | AccessPermissions.FillInAcroFormFields
+                                | AccessPermissions.AccessibilityExtraction
+                                | AccessPermissions.FilePrinting, string.Empty);
 
             if (source != null)
             {

@@ -36,7 +36,7 @@ namespace BelsaTra.Program
 
             SolidSaveFileDialog dlg = new SolidSaveFileDialog(this);
             dlg.AddExtension = true;
-            dlg.Filter = @global.SaveAsFilter;
+            dlg.Filter = global.SaveAsFilter;
             dlg.OverwritePrompt = false;
 
             // Filter index follows the stored Word type, so the dialog opens on the format the
@@ -289,7 +289,7 @@ namespace BelsaTra.Program
             {
                 DialogResult result = SolidMessageBox.Show(
                     this,
-                    @global.SaveChangesPrompt,
+                    global.SaveChangesPrompt,
                     model.PopupTitle,
                     MessageBoxButtons.YesNoCancel,
                     MessageBoxIcon.Warning);
@@ -492,30 +492,30 @@ namespace BelsaTra.Program
         {
             // Work is queued with BeginInvoke so the ribbon click finishes before any modal dialog
             // opens.
-            BeginInvoke(new MethodNoArguments(DotoolStripButtonImportPDF));
+            BeginInvoke(new MethodNoArguments(DoToolStripButtonImportPDF));
         }
 
-        private void DotoolStripButtonImportPDF()
+        private void DoToolStripButtonImportPDF()
         {
-            OpenFilesFromDialog(@global.ImportFileFilter);
+            OpenFilesFromDialog(global.ImportFileFilter);
         }
 
         private void toolStripButtonImportImage_Click(object sender, EventArgs e)
         {
-            BeginInvoke(new MethodNoArguments(DotoolStripButtonImportImage));
+            BeginInvoke(new MethodNoArguments(DoToolStripButtonImportImage));
         }
 
-        private void DotoolStripButtonImportImage()
+        private void DoToolStripButtonImportImage()
         {
-            OpenFilesFromDialog(@global.ImportImageFilter);
+            OpenFilesFromDialog(global.ImportImageFilter);
         }
 
         private void toolStripSavetoWord_Click(object sender, EventArgs e)
         {
-            BeginInvoke(new MethodNoArguments(DotoolStripSavetoWord));
+            BeginInvoke(new MethodNoArguments(DoToolStripSavetoWord));
         }
 
-        private void DotoolStripSavetoWord()
+        private void DoToolStripSavetoWord()
         {
             // The extra disable and enable calls wrap the nested ones in DoThumbnailsSave, so the
             // UI stays disabled for the whole save.
@@ -533,10 +533,10 @@ namespace BelsaTra.Program
 
         private void saveWithOptionsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            BeginInvoke(new MethodNoArguments(DosaveWithOptionsToolStripMenuItem));
+            BeginInvoke(new MethodNoArguments(DoSaveWithOptionsToolStripMenuItem));
         }
 
-        private void DosaveWithOptionsToolStripMenuItem()
+        private void DoSaveWithOptionsToolStripMenuItem()
         {
             // Nothing is saved unless the options dialog is confirmed.
             if (ShowOptions(GetDefaultOptionsPanel(), GetVisibleOptionsPanels()) != DialogResult.OK)
@@ -634,34 +634,34 @@ namespace BelsaTra.Program
                 {
                     case ScanEventResult.General:
                     case ScanEventResult.Unexpected:
-                        reason = @global.ScanErrorUnexpected;
+                        reason = global.ScanErrorUnexpected;
                         break;
 
                     case ScanEventResult.NoImage:
-                        reason = @global.ScanErrorNoImage;
+                        reason = global.ScanErrorNoImage;
                         break;
 
                     // Canceled is also listed here, but this case can only be reached through
                     // Aborted, because the enclosing check already filters out Canceled.
                     case ScanEventResult.Aborted:
                     case ScanEventResult.Canceled:
-                        reason = @global.ScanErrorCancelled;
+                        reason = global.ScanErrorCancelled;
                         break;
 
                     case ScanEventResult.BadImageSave:
-                        reason = @global.ScanErrorBadImageSave;
+                        reason = global.ScanErrorBadImageSave;
                         break;
 
                     case ScanEventResult.NextImageFailed:
-                        reason = @global.ScanErrorNextImageFailed;
+                        reason = global.ScanErrorNextImageFailed;
                         break;
 
                     default:
-                        reason = @global.ScanErrorUnknown;
+                        reason = global.ScanErrorUnknown;
                         break;
                 }
 
-                string message = String.Format(@global.ScannerError, reason);
+                string message = String.Format(global.ScannerError, reason);
                 SolidMessageBox.Show(this, message, Properties.Resources.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             EnableCommands();
@@ -726,28 +726,28 @@ namespace BelsaTra.Program
 
                     if (rotation != 0)
                     {
-                        IPageHolder srcHolder = thumbnailsView.Model.GetPageHolder(pageno);
+                        IPageHolder pageHolder = thumbnailsView.Model.GetPageHolder(pageno);
                         // Only multiples of 90 are expected; any other angle throws.
                         switch (rotation)
                         {
                             case -90:
                                 // A negative quarter turn is stored as the equivalent positive
                                 // angle, because ViewRotate takes values between 0 and 270.
-                                srcHolder.ViewRotate = 270;
+                                pageHolder.ViewRotate = 270;
                                 break;
                             case 90:
-                                srcHolder.ViewRotate = 90;
+                                pageHolder.ViewRotate = 90;
                                 break;
                             case -180:
                             case  180:
-                                srcHolder.ViewRotate = 180;
+                                pageHolder.ViewRotate = 180;
                                 break;
                             case 0:
                                 break;
                             default:
                                 throw new InvalidOperationException();
                         }
-                        srcHolder.GenerateThumbnail();
+                        pageHolder.GenerateThumbnail();
                     }
                 }
                 else
@@ -776,25 +776,25 @@ namespace BelsaTra.Program
 
                     if (rotation != 0)
                     {
-                        IPageHolder srcHolder = pdfViewer1.Model.GetPageHolder(newpos);
+                        IPageHolder pageHolder = pdfViewer1.Model.GetPageHolder(newpos);
                         switch (rotation)
                         {
                             case -90:
-                                srcHolder.ViewRotate = 270;
+                                pageHolder.ViewRotate = 270;
                                 break;
                             case 90:
-                                srcHolder.ViewRotate = 90;
+                                pageHolder.ViewRotate = 90;
                                 break;
                             case -180:
                             case 180:
-                                srcHolder.ViewRotate = 180;
+                                pageHolder.ViewRotate = 180;
                                 break;
                             case 0:
                                 break;
                             default:
                                 throw new InvalidOperationException();
                         }
-                        srcHolder.GenerateThumbnail();
+                        pageHolder.GenerateThumbnail();
                     }
 
                     pdfViewer1.Model.WasModified();

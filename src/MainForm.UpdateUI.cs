@@ -99,18 +99,18 @@ namespace BelsaTra.Program
 
 					// UndoStack[0] is read only when CanUndo is true. The tooltip names the operation
 					// of that entry. With nothing to undo, the plain command text is shown instead.
-					SolidFramework.Model.Pdf.Pages.TransactionCollection transation = canEditUndo ? this.pdfViewer1.Model.UndoStack[0] : null;
+					SolidFramework.Model.Pdf.Pages.TransactionCollection undoTransaction = canEditUndo ? this.pdfViewer1.Model.UndoStack[0] : null;
 
-					this.QuickToolStripSplitButtonUndo.ToolTipText = canEditUndo ? string.Format(global.Undo_with_operation, transation.Operation.Name) : global.Undo_command;
+					this.QuickToolStripSplitButtonUndo.ToolTipText = canEditUndo ? string.Format(global.Undo_with_operation, undoTransaction.Operation.Name) : global.Undo_command;
 					this.AdjustToolTip(this.QuickToolStripSplitButtonUndo, Keys.Z | Keys.Control);
 
 					bool canEditRedo = this.pdfViewer1.CanRedo;
 					this.QuickToolStripSplitButtonRedo.Enabled = canEditRedo;
 
 					// Same rule as undo: RedoStack[0] is read only when CanRedo is true.
-					SolidFramework.Model.Pdf.Pages.TransactionCollection redoTransation = canEditRedo ? this.pdfViewer1.Model.RedoStack[0] : null;
+					SolidFramework.Model.Pdf.Pages.TransactionCollection redoTransaction = canEditRedo ? this.pdfViewer1.Model.RedoStack[0] : null;
 
-					this.QuickToolStripSplitButtonRedo.ToolTipText = canEditRedo ? string.Format(global.Redo_with_operation, redoTransation.Operation.Name) : global.Redo_command;
+					this.QuickToolStripSplitButtonRedo.ToolTipText = canEditRedo ? string.Format(global.Redo_with_operation, redoTransaction.Operation.Name) : global.Redo_command;
 					this.AdjustToolTip(this.QuickToolStripSplitButtonRedo, Keys.Y | Keys.Control);
 
 					this.QuickToolStripButtonSaveAs.Enabled = this.pdfViewer1.Modified;
@@ -432,7 +432,7 @@ namespace BelsaTra.Program
 							this.ToolStripPanelTextOptions.Visible = false;
 							this.ToolStripPanelDataOptions.Visible = false;
 
-							this.SelectDPICombo(this.ToolStripComboBoxImageDPI, (int)BelsaTra.App.Options.OptionsStorage.Current.ImageDPI);
+							this.SelectDPICombo(this.ToolStripComboBoxImageDPI, BelsaTra.App.Options.OptionsStorage.Current.ImageDPI);
 						
 							this.ToolStripRadioButtonImageImages.Checked = BelsaTra.App.Options.OptionsStorage.Current.ExtractImages;
 							// Both radio buttons come from one stored flag, so exactly one of them is

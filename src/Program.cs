@@ -48,7 +48,7 @@ namespace BelsaTra.Program
                 bool restoreFromMemory = false;
                 bool addin = false;
                 bool utility = false;
-                OfficeCalledType OfficeType = OfficeCalledType.None;
+                OfficeCalledType officeType = OfficeCalledType.None;
                 List<string> argumentsList = new List<string>();
 
                 //Takes arguments and puts it in a List
@@ -78,19 +78,19 @@ namespace BelsaTra.Program
 
                     if (string.Compare("-OP", argument.ToUpperInvariant()) == 0)
                     {
-                        OfficeType = OfficeCalledType.Pdf;
+                        officeType = OfficeCalledType.Pdf;
                         continue;
                     }
 
                     if (string.Compare("-OI", argument.ToUpperInvariant()) == 0)
                     {
-                        OfficeType = OfficeCalledType.Image;
+                        officeType = OfficeCalledType.Image;
                         continue;
                     }
 
                     if (string.Compare("-OS", argument.ToUpperInvariant()) == 0)
                     {
-                        OfficeType = OfficeCalledType.Scan;
+                        officeType = OfficeCalledType.Scan;
                         continue;
                     }
 
@@ -141,7 +141,7 @@ namespace BelsaTra.Program
                     return;
                 }
                 
-                if (OfficeType != OfficeCalledType.None)
+                if (officeType != OfficeCalledType.None)
                 {
                     BelsaTra.App.Application appOffice = BelsaTra.App.Application.Instance;
                     appOffice.SetupApplicationLanguage();
@@ -149,7 +149,7 @@ namespace BelsaTra.Program
                     // Office mode reads the path from the raw argument after the last office
                     // switch, not from the filtered list; with none after it the path is null.
                     int officeIndex = Array.FindLastIndex(args, a => new[] { "-OP", "-OI", "-OS" }.Contains(a.ToUpperInvariant()));
-                    MainForm mOffice = new MainForm(OfficeType, officeIndex + 1 < args.Length ? args[officeIndex + 1] : null);
+                    MainForm mOffice = new MainForm(officeType, officeIndex + 1 < args.Length ? args[officeIndex + 1] : null);
 
                     Application.EnableVisualStyles();
 
