@@ -76,8 +76,7 @@ namespace BelsaTra.Program
                 // If we are batch mode, then we cannot prompt for passwords
                 // We need the owner passwords and we will get them when needed.
                 // Verify the owner password of the document to be converted (only if need one)
-                bool bNeedOwnerForConversion = GetNeedOwnerForConversion(false);
-                if (bNeedOwnerForConversion)
+                if (GetNeedOwnerForConversion(false))
                 {
                     ListViewItem item = pdfViewer1.FileList.Items[pdfViewer1.GetCurrentFile()];
                     string password = ((FileListData)(item.Tag)).Password;
@@ -125,12 +124,12 @@ namespace BelsaTra.Program
             }
             else
             {
-                bool prompt = !batchMode && OptionsStorage.Current.PromptForPageRange;
+                bool promptForPageRange = !batchMode && OptionsStorage.Current.PromptForPageRange;
                 // PDF/A conversion always processes the whole document, so the page-range prompt
                 // is suppressed for it.
-                prompt &= converterType != ConverterType.PDFtoPDFA;
+                promptForPageRange &= converterType != ConverterType.PDFtoPDFA;
 
-                if (prompt)
+                if (promptForPageRange)
                 {
                     bool show = true;
 
@@ -175,11 +174,11 @@ namespace BelsaTra.Program
 
             SelectedAreas areaSelections = ConvertToSelectedAreas(pageSelections);
 
-            bool prompt2 = OptionsStorage.Current.PromptForOptions;
+            bool promptForOptions = OptionsStorage.Current.PromptForOptions;
             // PDF/A has no options prompt either. Cancelling the options dialog aborts the
             // conversion and removes the temp file.
-            prompt2 &= converterType != ConverterType.PDFtoPDFA;
-            if (prompt2)
+            promptForOptions &= converterType != ConverterType.PDFtoPDFA;
+            if (promptForOptions)
             {
                 DialogResult res = ShowOptions(GetDefaultOptionsPanel(), GetVisibleOptionsPanels());
                 if (res != DialogResult.OK)
@@ -201,13 +200,13 @@ namespace BelsaTra.Program
                 case ConverterType.PDFtoPDFA:
                 {
                     SolidJobManager jobManager = new SolidJobManager(this, pdfViewer1.FileList, converterType, batchMode);
-                    WordDocumentType wordDocdocType = OptionsStorage.Current.WordDocType;
-                    // BuildPathSets may change wordDocdocType through ref. The updated value, not
+                    WordDocumentType wordDocType = OptionsStorage.Current.WordDocType;
+                    // BuildPathSets may change wordDocType through ref. The updated value, not
                     // the stored option, is the one passed to ProcessJobs.
                     if (jobManager.BuildPathSets(pdfViewer1.OriginalPath, 
                                                  pdfViewer1.Model.IsUntitled, 
                                                  tempPath, 
-                                                 ref wordDocdocType,
+                                                 ref wordDocType,
                                                  officeFileName) == DialogResult.Cancel)
                     {
                         File.Delete(tempPath);
@@ -232,7 +231,7 @@ namespace BelsaTra.Program
                     do
                     {
                         // Process all jobs
-                        serialized = jobManager.ProcessJobs(pageRange, areaSelections, dockControl, wordDocdocType);
+                        serialized = jobManager.ProcessJobs(pageRange, areaSelections, dockControl, wordDocType);
 
                         if (!serialized)
                         {
@@ -548,31 +547,28 @@ namespace BelsaTra.Program
             OfficeToPdfConverter officeConverter = e.Converter;
             if (officeConverter != null)
             {
-                officeConverter.DocumentProperties = global::BelsaTra.App.Options.OptionsStorage.Current.IncludeDocumentProperties;
-                officeConverter.OptimizeForSize = global::BelsaTra.App.Options.OptionsStorage.Current.Optimize;
+                officeConverter.DocumentProperties = OptionsStorage.Current.IncludeDocumentProperties;
+                officeConverter.OptimizeForSize = OptionsStorage.Current.Optimize;
             }
 
             PowerPointToPdfConverter powerPointConverter = e.Converter as PowerPointToPdfConverter;
             if (powerPointConverter != null)
             {
-                powerPointConverter.Frames = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromPowerPointFrameSlides;
-                powerPointConverter.HandoutOrder = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromPowerPointHandoutOrder;
-                powerPointConverter.IncludeHiddenSlides = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromPowerPointIncludeHidden;
-                powerPointConverter.PowerPointOutput = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromPowerPointOutput;
-                powerPointConverter.SlidesPerPage = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromPowerPointSlidesPerPage;
-                powerPointConverter.Tagged = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromPowerPointIncludeTags;
+                powerPointConverter.Frames = OptionsStorage.Current.CreateFromPowerPointFrameSlides;
+                powerPointConverter.HandoutOrder = OptionsStorage.Current.CreateFromPowerPointHandoutOrder;
+                powerPointConverter.IncludeHiddenSlides = OptionsStorage.Current.CreateFromPowerPointIncludeHidden;
+                powerPointConverter.PowerPointOutput = OptionsStorage.Current.CreateFromPowerPointOutput;
+                powerPointConverter.SlidesPerPage = OptionsStorage.Current.CreateFromPowerPointSlidesPerPage;
+                powerPointConverter.Tagged = OptionsStorage.Current.CreateFromPowerPointIncludeTags;
             }
 
             WordToPdfConverter wordConverter = e.Converter as WordToPdfConverter;
             if (wordConverter != null)
             {
-                wordConverter.Bookmarks = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromWordBookmarks;
-                wordConverter.Comments = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromWordIncludeComments;
-                wordConverter.Tagged = global::BelsaTra.App.Options.OptionsStorage.Current.CreateFromWordIncludeTags;
+                wordConverter.Bookmarks = OptionsStorage.Current.CreateFromWordBookmarks;
+                wordConverter.Comments = OptionsStorage.Current.CreateFromWordIncludeComments;
+                wordConverter.Tagged = OptionsStorage.Current.CreateFromWordIncludeTags;
             }
-
-            ExcelToPdfConverter excelConverter = e.Converter as ExcelToPdfConverter;
-            //future has no item to treat here
         }
 
         #endregion
@@ -648,7 +644,7 @@ namespace BelsaTra.Program
         {
             // A session started from Office limits the options dialog to the panels relevant to
             // that conversion.
-            if (this.OfficeCalledType != default(OfficeCalledType))
+            if (this.OfficeCalledType != OfficeCalledType.None)
             {
                 ShowOptions(GetDefaultOptionsPanel(), GetVisibleOptionsPanels());
             }

@@ -27,7 +27,7 @@ namespace BelsaTra.Program
         private void SetConverter(ConverterType converterType)
         {
             var converterMenuText = String.Empty;
-            var imagingFormatUIType = String.Empty;
+            var toolTipText = String.Empty;
             Image image = null;
             // Stored before the format switch so the getters and UpdateUI read the new converter
             // type. Any ConverterType not listed here throws InvalidOperationException.
@@ -36,49 +36,49 @@ namespace BelsaTra.Program
             {
                 case ConverterType.PDFtoWord:
                     converterMenuText = ToolStripConvertMenuItemPDFtoWord.Text;
-                    imagingFormatUIType = ToolStripConvertMenuItemPDFtoWord.ToolTipText;
+                    toolTipText = ToolStripConvertMenuItemPDFtoWord.ToolTipText;
                     image = ToolStripConvertMenuItemPDFtoWord.Image;
                     defaultPanel = OptionPanels.WordAsProducer;
                     break;
                 case ConverterType.PDFtoExcel:
                     converterMenuText = ToolStripMenuItemPDFtoExcel.Text;
-                    imagingFormatUIType = ToolStripMenuItemPDFtoExcel.ToolTipText;
+                    toolTipText = ToolStripMenuItemPDFtoExcel.ToolTipText;
                     image = ToolStripMenuItemPDFtoExcel.Image;
                     defaultPanel = OptionPanels.ExcelAsProducer;
                     break;
                 case ConverterType.PDFtoText:
                     converterMenuText = ToolStripMenuItemPDFtoText.Text;
-                    imagingFormatUIType = ToolStripMenuItemPDFtoText.ToolTipText;
+                    toolTipText = ToolStripMenuItemPDFtoText.ToolTipText;
                     image = ToolStripMenuItemPDFtoText.Image;
                     defaultPanel = OptionPanels.TextAsProducer;
                     break;
                 case ConverterType.PDFtoHTML:
                     converterMenuText = ToolStripMenuItemPDFtoHTML.Text;
-                    imagingFormatUIType = ToolStripMenuItemPDFtoHTML.ToolTipText;
+                    toolTipText = ToolStripMenuItemPDFtoHTML.ToolTipText;
                     image = ToolStripMenuItemPDFtoHTML.Image;
                     defaultPanel = OptionPanels.HTMLAsProducer;
                     break;
                 case ConverterType.ExtractData:
                     converterMenuText = ToolStripMenuItemExtractData.Text;
-                    imagingFormatUIType = ToolStripMenuItemExtractData.ToolTipText;
+                    toolTipText = ToolStripMenuItemExtractData.ToolTipText;
                     image = ToolStripMenuItemExtractData.Image;
                     defaultPanel = OptionPanels.XmlAsProducer;
                     break;
                 case ConverterType.ExtractImages:
                     converterMenuText = ToolStripMenuItemExtractImages.Text;
-                    imagingFormatUIType = ToolStripMenuItemExtractImages.ToolTipText;
+                    toolTipText = ToolStripMenuItemExtractImages.ToolTipText;
                     image = ToolStripMenuItemExtractImages.Image;
                     defaultPanel = OptionPanels.ImagesAsProducer;
                     break;
                 case ConverterType.PDFtoPowerPoint:
                     converterMenuText = ToolStripMenuItemPDFtoPowerPoint.Text;
-                    imagingFormatUIType = ToolStripMenuItemPDFtoPowerPoint.ToolTipText;
+                    toolTipText = ToolStripMenuItemPDFtoPowerPoint.ToolTipText;
                     image = ToolStripMenuItemPDFtoPowerPoint.Image;
                     defaultPanel = OptionPanels.PowerPointAsProducer;
                     break;
                 case ConverterType.PDFtoPDFA:
                     converterMenuText = ToolStripMenuItemPDFtoPDFA.Text;
-                    imagingFormatUIType = ToolStripMenuItemPDFtoPDFA.ToolTipText;
+                    toolTipText = ToolStripMenuItemPDFtoPDFA.ToolTipText;
                     image = ToolStripMenuItemPDFtoPDFA.Image;
                     defaultPanel = OptionPanels.PdfAAsProducer;
                     break;
@@ -94,7 +94,7 @@ namespace BelsaTra.Program
                 case SolidApplication.SolidPDFConverter:
                     ToolStripConvertButton.Visible = false;
                     ToolStripConvertOnlyButton.Text = converterMenuText;
-                    ToolStripConvertOnlyButton.ToolTipText = imagingFormatUIType;
+                    ToolStripConvertOnlyButton.ToolTipText = toolTipText;
                     ToolStripConvertOnlyButton.Image = image;
                     // The leading space separates the caption from the image on the startup
                     // control's button.
@@ -104,12 +104,12 @@ namespace BelsaTra.Program
                     // The menu image is rescaled to the height of the startup button's current
                     // image, keeping its aspect ratio.
                     Image imageSized = image;
-                    int heightTarget = (int)(startupControl.ConvertButton.Image.Height);
+                    int heightTarget = startupControl.ConvertButton.Image.Height;
                     if (imageSized.Height != heightTarget)
                     {
                         // Worked example: a 32x32 menu image with a 24-pixel target height gives
                         // an adjustment of 0.75, so the new bitmap is 24x24.
-                        float adjustment = (float)(1f * heightTarget / imageSized.Height);
+                        float adjustment = 1f * heightTarget / imageSized.Height;
                         int newWidth = (int)(image.Width * adjustment);
                         // The new bitmap keeps the source pixel format. Every call at a different
                         // height draws a fresh bitmap.
@@ -127,7 +127,7 @@ namespace BelsaTra.Program
                 default:
                     ToolStripConvertOnlyButton.Visible = false;
                     ToolStripConvertButton.Text = converterMenuText;
-                    ToolStripConvertButton.ToolTipText = imagingFormatUIType;
+                    ToolStripConvertButton.ToolTipText = toolTipText;
                     ToolStripConvertButton.Image = image;
                     ToolStripConvertButton.Visible = true;
                     break;
@@ -255,9 +255,7 @@ namespace BelsaTra.Program
                         // Called directly so the drop-down items are prepared before the drop-down
                         // is shown by hand.
                         ToolStripConvertButton_DropDownOpening(null, null);
-                        var dbb = ToolStripConvertButton.DropDownButtonBounds;
-                        Control parent = ToolStripConvertButton.GetCurrentParent();
-                        ToolStripConvertButton.DropDown.Show(parent, 0, 0);
+                        ToolStripConvertButton.DropDown.Show(ToolStripConvertButton.GetCurrentParent(), 0, 0);
                         ToolStripConvertButton.Select();
                     }
                     break;
@@ -473,15 +471,15 @@ namespace BelsaTra.Program
                 structureSecurity |= pdfViewer1.Model.ReadOnlyInfo.AuthenticationMode == SolidFramework.Pdf.AuthenticationModeType.OwnerPrint;
                 if (structureSecurity)
                 {
-                    var toolStripMenuItemConvert = new ToolStripMenuItem();
-                    toolStripMenuItemConvert.Tag = "Custom";
-                    toolStripMenuItemConvert.Name = "myConvertStripMenuItem";
-                    toolStripMenuItemConvert.Size = new System.Drawing.Size(174, 22);
-                    toolStripMenuItemConvert.Text = global.ExtractPages;
-                    toolStripMenuItemConvert.Image = (Image)global.document_16x16.ToBitmap();
-                    toolStripMenuItemConvert.Enabled = selectionExists;
-                    toolStripMenuItemConvert.Click += new EventHandler(this.myExtractStripMenuItem_Click);
-                    menu.Items.Insert(0, toolStripMenuItemConvert);
+                    var toolStripMenuItemExtract = new ToolStripMenuItem();
+                    toolStripMenuItemExtract.Tag = "Custom";
+                    toolStripMenuItemExtract.Name = "myConvertStripMenuItem";
+                    toolStripMenuItemExtract.Size = new System.Drawing.Size(174, 22);
+                    toolStripMenuItemExtract.Text = global.ExtractPages;
+                    toolStripMenuItemExtract.Image = global.document_16x16.ToBitmap();
+                    toolStripMenuItemExtract.Enabled = selectionExists;
+                    toolStripMenuItemExtract.Click += new EventHandler(this.myExtractStripMenuItem_Click);
+                    menu.Items.Insert(0, toolStripMenuItemExtract);
                 }
             }
 
@@ -577,8 +575,7 @@ namespace BelsaTra.Program
         static void DoExtraction(object arguments)
         {
             MainForm main = arguments as MainForm;
-            var path = main.extractPath;
-            main.pdfViewer1.Model.Save(path, overwriteExisting: true, saveAsCopy: false, selectionOnly: true);
+            main.pdfViewer1.Model.Save(main.extractPath, overwriteExisting: true, saveAsCopy: false, selectionOnly: true);
             main.extractProgress.Finished();
         }
         private void myConvertStripMenuItem_Click(object sender, EventArgs e)
@@ -622,9 +619,9 @@ namespace BelsaTra.Program
         private void OfferToMRU(string path, bool remove = false)
         {
             // Do not MRU bad PDFs
-            foreach (ListViewItem badItem in pdfViewer1.FileList.Items)
+            foreach (ListViewItem fileItem in pdfViewer1.FileList.Items)
             {
-                var data = badItem.Tag as FileListData;
+                var data = fileItem.Tag as FileListData;
                 if (data.BadItem)
                 {
                     var badPath = data.Path;
@@ -792,7 +789,7 @@ namespace BelsaTra.Program
             var f = combo.Font;
             // If the item count exceeds MaxDropDownItems, a scrollbar will appear, so its width is
             // added to each measurement.
-            var hasScrollBar = combo.Items.Count > combo.MaxDropDownItems ? SystemInformation.VerticalScrollBarWidth : 0;
+            var scrollBarWidth = combo.Items.Count > combo.MaxDropDownItems ? SystemInformation.VerticalScrollBarWidth : 0;
             foreach (var item in combo.Items)
             {
                 var name = String.Empty;
@@ -821,10 +818,10 @@ namespace BelsaTra.Program
                     {
                         throw new InvalidOperationException();
                     }
-                    var iWidth = (int)(g.MeasureString(name, f).Width) + hasScrollBar;
-                    if (width < iWidth)
+                    var itemWidth = (int)(g.MeasureString(name, f).Width) + scrollBarWidth;
+                    if (width < itemWidth)
                     {
-                        width = iWidth;
+                        width = itemWidth;
                     }
                 }
             }
@@ -850,21 +847,21 @@ namespace BelsaTra.Program
             // Worked example: a 120-pixel combo with a 13-pixel radio glyph becomes 133 pixels
             // wide. A label narrower than 133 plus the scrollbar width is then widened to that
             // sum.
-            var moveLength = toolStripComboBox.Width + systemSizes.RadioButtonM.Width;
-            toolStripComboBox.Width = moveLength;
+            var comboWidth = toolStripComboBox.Width + systemSizes.RadioButtonM.Width;
+            toolStripComboBox.Width = comboWidth;
             toolStripItem1.TextAlign = ContentAlignment.MiddleLeft;
-            if (moveLength + SystemInformation.VerticalScrollBarWidth > toolStripItem1.Width)
+            if (comboWidth + SystemInformation.VerticalScrollBarWidth > toolStripItem1.Width)
             {
                 toolStripItem1.AutoSize = false;
-                toolStripItem1.Width = moveLength + SystemInformation.VerticalScrollBarWidth;
+                toolStripItem1.Width = comboWidth + SystemInformation.VerticalScrollBarWidth;
             }
             if (toolStripItem2 != null)
             {
                 toolStripItem2.TextAlign = ContentAlignment.MiddleLeft;
-                if (moveLength + SystemInformation.VerticalScrollBarWidth > toolStripItem2.Width)
+                if (comboWidth + SystemInformation.VerticalScrollBarWidth > toolStripItem2.Width)
                 {
                     toolStripItem2.AutoSize = false;
-                    toolStripItem2.Width = moveLength + SystemInformation.VerticalScrollBarWidth;
+                    toolStripItem2.Width = comboWidth + SystemInformation.VerticalScrollBarWidth;
                 }
             }
         }
@@ -888,11 +885,11 @@ namespace BelsaTra.Program
             if (toolStripComboBox.Items.Count > 0 && ocrLanguages.Count == toolStripComboBox.Items.Count)
             {
                 var count = 0;
-                foreach (OcrComboItem source in toolStripComboBox.Items)
+                foreach (OcrComboItem item in toolStripComboBox.Items)
                 {
                     foreach (string language in ocrLanguages)
                     {
-                        if (language == source.Code)
+                        if (language == item.Code)
                         {
                             count++;
                             break;
@@ -908,14 +905,12 @@ namespace BelsaTra.Program
             // Refilling the combo drops any selection. Callers then reselect with SelectOCRCombo.
             toolStripComboBox.Items.Clear();
 
-            var i = 0;
             foreach (string language in ocrLanguages)
             {
                 OcrComboItem comboItem = new OcrComboItem();
                 comboItem.Code = language;
                 comboItem.Name = String.Format(global.OCRInLanguage, GetLanguageNameFromCode(language));
                 toolStripComboBox.Items.Add(comboItem);
-                i++;
             }
 
             toolStripComboBox.ComboBox.DisplayMember = "Name";
@@ -941,15 +936,15 @@ namespace BelsaTra.Program
 
         private void SelectPDFACombo(ToolStripComboBox toolStripComboBox, ValidationMode mode)
         {
-            foreach (PdfAComplianceComboItem source in toolStripComboBox.Items)
+            foreach (PdfAComplianceComboItem item in toolStripComboBox.Items)
             {
-                if (source.Mode == mode)
+                if (item.Mode == mode)
                 {
                     // Same rule as SelectOCRCombo. An unmatched mode leaves the selection
                     // unchanged.
-                    if (toolStripComboBox.SelectedItem != source)
+                    if (toolStripComboBox.SelectedItem != item)
                     {
-                        toolStripComboBox.SelectedItem = source;
+                        toolStripComboBox.SelectedItem = item;
                     }
                     break;
                 }

@@ -169,13 +169,13 @@ namespace BelsaTra.Program
         /// Callable from the worker thread; the lock keeps it from racing Finished, and it
         /// recreates the dialog if Finished already cleared it.
         /// </summary>
-        public void SetProgress(Int32 _progressFiles)
+        public void SetProgress(Int32 percent)
         {
             lock(this)
             {
                 if(progressDialog == null)
                     progressDialog = new ProgressForm();
-                progressDialog.SetProgress(_progressFiles);
+                progressDialog.SetProgress(percent);
             }
         }
 
@@ -188,9 +188,7 @@ namespace BelsaTra.Program
         {
             // Word automation must run on an STA thread; ConvertTo starts the worker as STA, so
             // this guard only fails if the method is called from elsewhere.
-            Thread thread = Thread.CurrentThread;
-            ApartmentState state = thread.GetApartmentState();
-            if(state != ApartmentState.STA)
+            if(Thread.CurrentThread.GetApartmentState() != ApartmentState.STA)
                 throw new InvalidOperationException();
 
             FileVersionInfo currentWordVersion = SolidEnvironment.WordVersion;
@@ -241,13 +239,13 @@ namespace BelsaTra.Program
                         // never sees this Word instance.
                         Document document = word.Documents.Open(path, AddToRecentFiles: false, Visible: false);
 
-                        object text = path;
+                        object fileName = path;
                         object fileFormat = Word.WdSaveFormat.wdFormatXMLDocument;
                         // Saving over the same path in the XML document format with wdCurrent
                         // removes compatibility mode; every other option keeps Word's default.
                         document.SaveAs2
                         (
-                            ref text,               /// FileName
+                            ref fileName,               /// FileName
                             ref fileFormat,         /// FileFormat
                             Type.Missing,           /// LockComments
                             Type.Missing,           /// Password
@@ -326,13 +324,13 @@ namespace BelsaTra.Program
         /// </summary>
         private static void DoTransform(object arguments)
         {
-            SolidProcess convertProcess = arguments as SolidProcess;
+            SolidProcess process = arguments as SolidProcess;
             using(new ThreadLock())
             {
-                if(convertProcess.Transformer != null)
-                    convertProcess.TransformationResult = PdfTransformer.Transform(convertProcess.PdfDocument, convertProcess.Transformer);
+                if(process.Transformer != null)
+                    process.TransformationResult = PdfTransformer.Transform(process.PdfDocument, process.Transformer);
             }
-            convertProcess.Finished();
+            process.Finished();
         }
 
         /// <summary>
@@ -361,66 +359,66 @@ namespace BelsaTra.Program
                     // must have at least one page.
                     if((OptionsStorage.Current.ViewMagnificationPercent != 100) || (OptionsStorage.Current.ViewMagnification != PageMagnification.Default))
                     {
-                        PdfArray array = new PdfArray(document);
+                        PdfArray destination = new PdfArray(document);
                         PdfPagesCollection pages = document.GetPages();
                         PdfReference reference = new PdfReference(document);
                         // The destination refers to the first page's existing object by id and
                         // generation instead of creating a new page object.
                         reference.ObjectId = pages[0].OriginalReference.ObjectId;
                         reference.GenerationId = pages[0].OriginalReference.GenerationId;
-                        array.Add(reference);
+                        destination.Add(reference);
                         PdfName name = new PdfName(document);
-                        array.Add(name);
+                        destination.Add(name);
                         // These entries follow the page reference in the destination array;
                         // whichever stay null are skipped, so Fit gets only the page and the name.
-                        PdfItem topCoordinate = null;
-                        PdfItem rightCoordinate = null;
-                        PdfItem percentage = null;
-                        switch(BelsaTra.App.Options.OptionsStorage.Current.ViewMagnification)
+                        PdfItem firstCoordinate = null;
+                        PdfItem secondCoordinate = null;
+                        PdfItem zoom = null;
+                        switch(OptionsStorage.Current.ViewMagnification)
                         {
                             /// Default.
                             case PageMagnification.Default:
                                 name.Value = "XYZ";
-                                topCoordinate = new PdfNull(document);
-                                rightCoordinate = new PdfNull(document);
-                                percentage = new PdfNull(document);
+                                firstCoordinate = new PdfNull(document);
+                                secondCoordinate = new PdfNull(document);
+                                zoom = new PdfNull(document);
                             break;
                             case PageMagnification.XYZ:
                                 name.Value = "XYZ";
-                                topCoordinate = new PdfNumber(document);
-                                ((PdfNumber)topCoordinate).Value = -32768;
-                                rightCoordinate = new PdfNumber(document);
-                                ((PdfNumber)rightCoordinate).Value = -32768;
-                                percentage = new PdfNumber(document);
-                                ((PdfNumber)percentage).Value = (double)BelsaTra.App.Options.OptionsStorage.Current.ViewMagnificationPercent / 100;
+                                firstCoordinate = new PdfNumber(document);
+                                ((PdfNumber)firstCoordinate).Value = -32768;
+                                secondCoordinate = new PdfNumber(document);
+                                ((PdfNumber)secondCoordinate).Value = -32768;
+                                zoom = new PdfNumber(document);
+                                ((PdfNumber)zoom).Value = (double)OptionsStorage.Current.ViewMagnificationPercent / 100;
                             break;
                             case PageMagnification.Fit:
                                 name.Value = "Fit";
                             break;
                             case PageMagnification.FitH:
                                 name.Value = "FitH";
-                                topCoordinate = new PdfNumber(document);
-                                ((PdfNumber)topCoordinate).Value = -32768;
+                                firstCoordinate = new PdfNumber(document);
+                                ((PdfNumber)firstCoordinate).Value = -32768;
                             break;
                             case PageMagnification.FitV:
                                 name.Value = "FitV";
-                                topCoordinate = new PdfNumber(document);
-                                ((PdfNumber)topCoordinate).Value = -32768;
+                                firstCoordinate = new PdfNumber(document);
+                                ((PdfNumber)firstCoordinate).Value = -32768;
                             break;
                             case PageMagnification.FitBH:
                                 name.Value = "FitBH";
-                                topCoordinate = new PdfNumber(document);
-                                ((PdfNumber)topCoordinate).Value = -32768;
+                                firstCoordinate = new PdfNumber(document);
+                                ((PdfNumber)firstCoordinate).Value = -32768;
                             break;
                         }
-                        if(topCoordinate != null)
-                            array.Add(topCoordinate);
-                        if(rightCoordinate != null)
-                            array.Add(rightCoordinate);
-                        if(percentage != null)
-                            array.Add(percentage);
+                        if(firstCoordinate != null)
+                            destination.Add(firstCoordinate);
+                        if(secondCoordinate != null)
+                            destination.Add(secondCoordinate);
+                        if(zoom != null)
+                            destination.Add(zoom);
 
-                        catalog.OpenAction = array;
+                        catalog.OpenAction = destination;
                     }
                     // A ViewerPreferences dictionary is written only if at least one flag is set,
                     // so an unchanged file gets no empty dictionary.
