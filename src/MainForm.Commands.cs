@@ -517,7 +517,7 @@ namespace BelsaTra.Program
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new MethodpdfViewer1_PagesChangedd(pdfViewer1_PagesChanged), new object[] { sender, e });
+                BeginInvoke(new MethodpdfViewer1_PagesChanged(pdfViewer1_PagesChanged), new object[] { sender, e });
                 return;
             }
             UpdateUI();

@@ -33,8 +33,8 @@ namespace BelsaTra.Program
             // without a null check. The first match wins.
             foreach (object item in toolStripComboBox.Items)
             {
-                PageDPIComboItem item2 = item as PageDPIComboItem;
-                if (item2.DPI == dpi)
+                PageDPIComboItem dpiItem = item as PageDPIComboItem;
+                if (dpiItem.DPI == dpi)
                 {
                     // Assigning only on change avoids raising a selection-changed event when the
                     // item is already selected.
@@ -52,8 +52,8 @@ namespace BelsaTra.Program
             {
                 // Every item must be an HtmlNavigationComboItem, for the same reason as the DPI
                 // combo above.
-                HtmlNavigationComboItem item2 = item as HtmlNavigationComboItem;
-                if (item2.Mode == mode)
+                HtmlNavigationComboItem navigationItem = item as HtmlNavigationComboItem;
+                if (navigationItem.Mode == mode)
                 {
                     if (toolStripComboBox.SelectedItem != item)
                     {
@@ -72,26 +72,26 @@ namespace BelsaTra.Program
             if (code.ToLower() != "au")
             {
                 CultureInfo ci = new CultureInfo(code, false);
-                string luid = ci.EnglishName;
+                string languageName = ci.EnglishName;
 
                 // The culture's English name is used as a resource key. If no resource exists for
                 // it, the English name is returned as it is.
-                string buisiName = Properties.Resources.ResourceManager.GetString(luid);
-                if (buisiName != null)
+                string localizedName = Properties.Resources.ResourceManager.GetString(languageName);
+                if (localizedName != null)
                 {
                     // The text is kept from the opening parenthesis onward, so a resource of the
                     // form "X (Y)" becomes "(Y)".
-                    int braceIndex = buisiName.IndexOf("(");
+                    int braceIndex = localizedName.IndexOf("(");
                     if (braceIndex != -1)
                     {
                         // Parenthetical text only.
-                        buisiName = buisiName.Substring(braceIndex).Trim();
+                        localizedName = localizedName.Substring(braceIndex).Trim();
                     }
 
-                    luid = buisiName;
+                    languageName = localizedName;
                 }
 
-                return luid;
+                return languageName;
             }
             else
             {
@@ -262,7 +262,7 @@ namespace BelsaTra.Program
                     }
                 }
             }
-            List<string> pp = new List<string>();
+            List<string> pdfPathsToOpen = new List<string>();
             {
                 bool goOn = true;
 
@@ -272,12 +272,12 @@ namespace BelsaTra.Program
                     goOn = this.PromptForPDFOptions(other) == DialogResult.OK;
                     if (goOn)
                     {
-                        Dictionary<string, ConversionStatus> pdfPa = this.CreatePDF(other);
-                        foreach (KeyValuePair<string, ConversionStatus> kvp in pdfPa)
+                        Dictionary<string, ConversionStatus> createResults = this.CreatePDF(other);
+                        foreach (KeyValuePair<string, ConversionStatus> kvp in createResults)
                         {
                             if (kvp.Value == ConversionStatus.OK)
                             {
-                                pp.Add(kvp.Key);
+                                pdfPathsToOpen.Add(kvp.Key);
                             }
                         }
                     }
@@ -286,17 +286,17 @@ namespace BelsaTra.Program
                 {
                     foreach (string s in pdfFiles)
                     {
-                        pp.Add(s);
+                        pdfPathsToOpen.Add(s);
                     }
 
                     //  Open all of the PDFs in the Viewer
-                    if (pp.Count > 0 && this.OpenPDFFilesInViewer(pp) == DialogResult.Cancel)
+                    if (pdfPathsToOpen.Count > 0 && this.OpenPDFFilesInViewer(pdfPathsToOpen) == DialogResult.Cancel)
                     {
                         this.EnableCommands();
                         this.PopUIUpdate(true);
                         return;
                     }
-                    this.OfferToMRU(pp);
+                    this.OfferToMRU(pdfPathsToOpen);
                 }
                 this.EnableCommands();
                 this.PopUIUpdate(true);
@@ -419,7 +419,6 @@ namespace BelsaTra.Program
                         converter.OcrType = OcrType.TextOverImage;
                     }
 
-                    int index = 0;
                     foreach (KeyValuePair<string, ConversionStatus> kvp in paths)
                     {
                         string path = kvp.Key;
@@ -449,7 +448,6 @@ namespace BelsaTra.Program
                         {
                             results[path] = ConversionStatus.NativeError;
                         }
-                        index++;
                     }
                 }
             }
@@ -487,8 +485,7 @@ namespace BelsaTra.Program
                         pdfDocument.Open(password);
 
                         bool isScanned = false;
-                        PdfPagesCollection collection = pdfDocument.GetPages();
-                        foreach (PdfPage page in collection)
+                        foreach (PdfPage page in pdfDocument.GetPages())
                         {
                             // One scanned page is enough to send the whole document through OCR.
                             // Documents with no scanned page are left untouched.
@@ -565,9 +562,9 @@ namespace BelsaTra.Program
                     string path = kvp.Key;
                     if (path.ToLower() == this.pdfViewer1.OriginalPath.ToLower())
                     {
-                        bool isModified = this.pdfViewer1.Model.IsUntitled;
+                        bool wasUntitled = this.pdfViewer1.Model.IsUntitled;
                         this.pdfViewer1.Reload(password);
-                        this.pdfViewer1.Model.IsUntitled = isModified;
+                        this.pdfViewer1.Model.IsUntitled = wasUntitled;
                         break;
                     }
                 }
@@ -650,19 +647,19 @@ namespace BelsaTra.Program
                             // for batches of more than one file.
                             if (!dontAskAgain)
                             {
-                                SolidMessageBox dlg0 = new SolidMessageBox(this);
-                                dlg0.Content = Utilities.ProcessResourceTags(
+                                SolidMessageBox overwriteDialog = new SolidMessageBox(this);
+                                overwriteDialog.Content = Utilities.ProcessResourceTags(
                                     Properties.Resources.AlreadyExists_Question,
                                     pdfPath);
-                                dlg0.Text = this.pdfViewer1.PopupTitle;
-                                dlg0.Buttons = MessageBoxButtons.YesNoCancel;
-                                dlg0.MessageIcon = MessageBoxIcon.Information;
+                                overwriteDialog.Text = this.pdfViewer1.PopupTitle;
+                                overwriteDialog.Buttons = MessageBoxButtons.YesNoCancel;
+                                overwriteDialog.MessageIcon = MessageBoxIcon.Information;
                                 if (paths.Count > 1)
                                 {
-                                    dlg0.CheckBoxText = Properties.Resources.DoForAllFiles;
+                                    overwriteDialog.CheckBoxText = Properties.Resources.DoForAllFiles;
                                 }
-                                choice = dlg0.Execute();
-                                dontAskAgain = dlg0.CheckBoxChecked;
+                                choice = overwriteDialog.Execute();
+                                dontAskAgain = overwriteDialog.CheckBoxChecked;
                             }
 
                             switch (choice)
@@ -880,16 +877,16 @@ namespace BelsaTra.Program
 
             // Only files that post-processed with status OK are opened. Entries whose PDF/A step
             // failed are skipped.
-            Dictionary<string, ConversionStatus> pdfPaths = this.CreatePDF(openFileDialog.FileNames);
-            List<string> pdfPaths2 = new List<string>();
-            foreach (KeyValuePair<string, ConversionStatus> kvp in pdfPaths)
+            Dictionary<string, ConversionStatus> results = this.CreatePDF(openFileDialog.FileNames);
+            List<string> createdPaths = new List<string>();
+            foreach (KeyValuePair<string, ConversionStatus> kvp in results)
             {
                 if (kvp.Value == ConversionStatus.OK)
                 {
-                    pdfPaths2.Add(kvp.Key);
+                    createdPaths.Add(kvp.Key);
                 }
             }
-            this.OpenPDFFilesInViewer(pdfPaths2);
+            this.OpenPDFFilesInViewer(createdPaths);
             this.EnableCommands();
         }
 

@@ -41,7 +41,7 @@ namespace BelsaTra.Program
         public delegate void MethodSender(object sender);
         public delegate void MethodThumbnails_SelectedIndexChanged(object sender, EventArgs e);
         public delegate void MethodpdfViewer1_Changed(object sender, ModelChangedEventArgs e);
-        public delegate void MethodpdfViewer1_PagesChangedd(object sender, PagesChangedEventArgs e);
+        public delegate void MethodpdfViewer1_PagesChanged(object sender, PagesChangedEventArgs e);
         private delegate void ScanEndedCallback(bool enabled, ScanEventArgs arg);
         private delegate void SetScanCallback(string filename);
 

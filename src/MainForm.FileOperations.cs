@@ -70,8 +70,7 @@ namespace BelsaTra.Program
             this.combinePaths = files;
             this.combineResults = null;
 
-            ParameterizedThreadStart d = new ParameterizedThreadStart(DoCombine);
-            Thread t = new Thread(d);
+            Thread t = new Thread(new ParameterizedThreadStart(DoCombine));
             t.Name = "CombinePDFUI DoCombine";
             t.Start(this);
 
@@ -162,8 +161,7 @@ namespace BelsaTra.Program
             // written to OriginalPath while the document still counts as untitled afterwards and a
             // later Save goes through Save As.
             form.pdfViewer1.Model.IsUntitled = false;
-            string path_ = form.pdfViewer1.OriginalPath;
-            form.pdfViewer1.Save(path_);
+            form.pdfViewer1.Save(form.pdfViewer1.OriginalPath);
             form.pdfViewer1.Model.IsUntitled = true;
 
             count++;
@@ -319,9 +317,7 @@ namespace BelsaTra.Program
             int added = this.pdfViewer1.Model.PagesCount - count;
             count = this.pdfViewer1.Model.PagesCount;
             
-            position = position + added;
-
-            return position;
+            return position + added;
         }
 
         private DialogResult OpenPdfFileForWord()
@@ -396,8 +392,7 @@ namespace BelsaTra.Program
         /// </summary>
         private void MRUItem_Click(object sender, EventArgs e)
         {
-            MethodSender d = new MethodSender(this.DoMRUItem);
-            this.BeginInvoke(d, new object[] { sender });
+            this.BeginInvoke(new MethodSender(this.DoMRUItem), new object[] { sender });
         }
 
         private void DoMRUItem(object sender)
@@ -640,8 +635,8 @@ namespace BelsaTra.Program
                     // tagging came from this product.
                     if (converter.Report.MissingStructTreeRoot)
                     {
-                        string failureString = String.Format(Strings.TaggedByUs, Path.GetFileName(path), this.app.ProductName, Utilities.ValidationModeToString(mode));
-                        SolidMessageBox.Show(this, failureString, this.app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        string taggedMessage = String.Format(Strings.TaggedByUs, Path.GetFileName(path), this.app.ProductName, Utilities.ValidationModeToString(mode));
+                        SolidMessageBox.Show(this, taggedMessage, this.app.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                 }
                 else
@@ -660,8 +655,8 @@ namespace BelsaTra.Program
             this.DisableCommands();
 
             SolidSaveFileDialog saveFileDialog = new SolidSaveFileDialog(this);
-            string ff = Properties.Resources.ImportFileFilter;
-            saveFileDialog.Filter = ff;
+            string pdfFilter = Properties.Resources.ImportFileFilter;
+            saveFileDialog.Filter = pdfFilter;
             saveFileDialog.FilterIndex = 1;
 
             EncryptionAlgorithm encryptionAlgorithm = this.pdfViewer1.Model.ReadOnlyInfo.EncryptionAlgorithm;
@@ -671,14 +666,14 @@ namespace BelsaTra.Program
             {
                 if (this.capabilities.PDFtoPDFA)
                 {
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFAB) + " ");
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA) + " ");
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA1B) + " ");
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA1A) + " ");
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA2B) + " ");
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA2U) + " ");
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA2A) + " ");
-                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + ff.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA3B) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFAB) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA1B) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA1A) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA2B) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA2U) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA2A) + " ");
+                    saveFileDialog.Filter = saveFileDialog.Filter + "|" + pdfFilter.Replace("PDF ", Utilities.ValidationModeToString(ValidationMode.PDFA3B) + " ");
 
                     ValidationMode initialMode = this.pdfViewer1.Model.ClaimedValidationMode;
 
@@ -757,7 +752,7 @@ namespace BelsaTra.Program
             }
 
             bool untitled = this.pdfViewer1.Model.IsUntitled;
-            bool hasVisibleNewScannedPages = untitled || this.pdfViewer1.Model.HasVisibleNewScannedPages();
+            bool wasCreatedOrScanned = untitled || this.pdfViewer1.Model.HasVisibleNewScannedPages();
 
             // Cleared before Save so the file is written under the chosen name, and restored if
             // the save fails.
@@ -775,8 +770,7 @@ namespace BelsaTra.Program
             }
 
             ValidationMode validationMode = ValidationMode.None;
-            int index = saveFileDialog.FilterIndex;
-            switch (index)
+            switch (saveFileDialog.FilterIndex)
             {
                 // Plain PDF: any PDF/A claim is removed because the saved file is no longer
                 // converted.
@@ -820,7 +814,7 @@ namespace BelsaTra.Program
                     break;
             }
 
-            if (!hasVisibleNewScannedPages)
+            if (!wasCreatedOrScanned)
             {
                 if (validationMode != ValidationMode.None)
                 {
@@ -855,7 +849,7 @@ namespace BelsaTra.Program
 
                 // Created and scanned content always goes through post-processing and a reopen,
                 // even when no PDF/A mode applies.
-                this.PostSaveProcessing(this.pdfViewer1.Model, hasVisibleNewScannedPages, createPDFAAlways, validationMode);
+                this.PostSaveProcessing(this.pdfViewer1.Model, wasCreatedOrScanned, createPDFAAlways, validationMode);
             }
 
             this.EnableCommands();
@@ -884,7 +878,7 @@ namespace BelsaTra.Program
             if (this.pdfViewer1.Model != null)
             {
                 bool untitled = this.pdfViewer1.Model.IsUntitled;
-                string fileName = this.pdfViewer1.Model.OriginalPath;
+                string originalPath = this.pdfViewer1.Model.OriginalPath;
 
                 // After closing, the scan setting goes back to OptimizeGrayAndMonochrome; opening
                 // or inserting sets it to Color.
@@ -898,7 +892,7 @@ namespace BelsaTra.Program
                     {
                         FileListData fileData = item.Tag as FileListData;
                         // Paths are compared without regard to case, as Windows treats them.
-                        if (fileData.Path.ToUpperInvariant() == fileName.ToUpperInvariant())
+                        if (fileData.Path.ToUpperInvariant() == originalPath.ToUpperInvariant())
                         {
                             this.pdfViewer1.FileList.Items.Remove(item);
                             break;

@@ -180,16 +180,16 @@ namespace BelsaTra.App
         private readonly RadioButton all;
         private readonly RadioButton range;
         private readonly RadioButton area;
-        private readonly TextBox text = new TextBox { Width = 200, Name = "TextBoxRange" };
+        private readonly TextBox rangeBox = new TextBox { Width = 200, Name = "TextBoxRange" };
 
         public PageRangeForm()
             : base("Page Range", true)
         {
             all = Add(new RadioButton { Text = "All pages", Name = "RadioAll", Checked = true });
             range = Add(new RadioButton { Text = "Pages (for example 1-2,4):", Name = "RadioRange" });
-            Add(text);
+            Add(rangeBox);
             area = Add(new RadioButton { Text = "Selected area", Name = "RadioArea", Enabled = false });
-            text.TextChanged += (s, e) => range.Checked = true;
+            rangeBox.TextChanged += (s, e) => range.Checked = true;
         }
 
         public PagesModel Model { get; set; }
@@ -216,13 +216,13 @@ namespace BelsaTra.App
             }
             int count = Model != null ? Model.PagesCount : int.MaxValue;
             PageRange parsed;
-            if (PageRange.TryParse(text.Text, out parsed) && parsed.ToArray().All(p => p < count))
+            if (PageRange.TryParse(rangeBox.Text, out parsed) && parsed.ToArray().All(p => p < count))
             {
                 PageRange = parsed;
                 return true;
             }
             MessageBox.Show(this, "Enter pages between 1 and " + count + ", for example 1-2,4.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            text.Focus();
+            rangeBox.Focus();
             return false;
         }
     }

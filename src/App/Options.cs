@@ -213,7 +213,7 @@ namespace BelsaTra.App.Options
 
         private readonly TabControl tabs = new TabControl { Size = new Size(470, 300), Name = "TabControlOptions" };
         private readonly List<Action> store = new List<Action>();
-        private readonly OptionsStorage o = OptionsStorage.Current;
+        private readonly OptionsStorage options = OptionsStorage.Current;
         private RadioButton sourceFolder;
         private ComboBox folder;
 
@@ -238,50 +238,50 @@ namespace BelsaTra.App.Options
             if (visible.HasFlag(OptionPanels.TargetPanel))
             {
                 FlowLayoutPanel p = Page("Output", OptionPanels.TargetPanel);
-                sourceFolder = Put(p, new RadioButton { Text = "Save in the PDF's folder", Name = "RadioSourceFolder", Checked = o.CurrentSelectedFolder.Length == 0 });
+                sourceFolder = Put(p, new RadioButton { Text = "Save in the PDF's folder", Name = "RadioSourceFolder", Checked = options.CurrentSelectedFolder.Length == 0 });
                 RadioButton other = Put(p, new RadioButton { Text = "Save in this folder:", Name = "RadioOtherFolder", Checked = !sourceFolder.Checked });
-                folder = Put(p, new ComboBox { Width = 340, Name = "ComboFolder", Text = o.CurrentSelectedFolder });
-                folder.Items.AddRange(o.TargetFolderList.ToArray());
+                folder = Put(p, new ComboBox { Width = 340, Name = "ComboFolder", Text = options.CurrentSelectedFolder });
+                folder.Items.AddRange(options.TargetFolderList.ToArray());
                 folder.TextChanged += (s, e) => other.Checked = true;
                 Button browse = Put(p, new Button { Text = "Browse...", Name = "ButtonBrowse", AutoSize = true });
                 browse.Click += (s, e) => Browse();
-                Check(p, "Overwrite existing files without asking", o.OverwriteFile, v => o.OverwriteFile = v, "OverwriteFile");
+                Check(p, "Overwrite existing files without asking", options.OverwriteFile, v => options.OverwriteFile = v, "OverwriteFile");
                 WordFormat(p);
                 store.Add(StoreFolder);
             }
             if (visible.HasFlag(OptionPanels.ActionPanel))
             {
                 FlowLayoutPanel p = Page("After conversion", OptionPanels.ActionPanel);
-                Check(p, "Open the document in Word after converting", o.LaunchAssociated, v => o.LaunchAssociated = v, "LaunchAssociated");
-                Check(p, "Ask for a page range before converting", o.PromptForPageRange, v => o.PromptForPageRange = v, "PromptForPageRange");
-                Check(p, "Show these options before converting", o.PromptForOptions, v => o.PromptForOptions = v, "PromptForOptions");
+                Check(p, "Open the document in Word after converting", options.LaunchAssociated, v => options.LaunchAssociated = v, "LaunchAssociated");
+                Check(p, "Ask for a page range before converting", options.PromptForPageRange, v => options.PromptForPageRange = v, "PromptForPageRange");
+                Check(p, "Show these options before converting", options.PromptForOptions, v => options.PromptForOptions = v, "PromptForOptions");
             }
             if (visible.HasFlag(OptionPanels.GeneralPanel))
             {
                 FlowLayoutPanel p = Page("General", OptionPanels.GeneralPanel);
-                Choice(p, "Interface language (takes effect after a restart):", UiLanguages.Select(c => Item(c.Length == 0 ? "System default" : CultureInfo.GetCultureInfo(c).NativeName, c)), o.LanguageCode, v => o.LanguageCode = v, "LanguageCode");
+                Choice(p, "Interface language (takes effect after a restart):", UiLanguages.Select(c => Item(c.Length == 0 ? "System default" : CultureInfo.GetCultureInfo(c).NativeName, c)), options.LanguageCode, v => options.LanguageCode = v, "LanguageCode");
             }
             if (visible.HasFlag(OptionPanels.OCRPanel))
             {
                 FlowLayoutPanel p = Page("Text recognition", OptionPanels.OCRPanel);
                 List<string> codes = (ocrLanguages ?? OcrLanguageCodes).Where(c => c != "au").ToList();
-                if (o.OcrLanguageID != "au" && !codes.Contains(o.OcrLanguageID))
+                if (options.OcrLanguageID != "au" && !codes.Contains(options.OcrLanguageID))
                 {
-                    codes.Add(o.OcrLanguageID);
+                    codes.Add(options.OcrLanguageID);
                 }
                 IEnumerable<KeyValuePair<string, string>> items = new[] { Item("Automatic", "au") }.Concat(codes.Select(c => Item(LanguageName(c), c)));
-                Choice(p, "Language of scanned pages:", items, o.OcrLanguageID, v => o.OcrLanguageID = v, "OcrLanguageID");
+                Choice(p, "Language of scanned pages:", items, options.OcrLanguageID, v => options.OcrLanguageID = v, "OcrLanguageID");
             }
             if (visible.HasFlag(OptionPanels.ReconstructionPanel))
             {
                 FlowLayoutPanel p = Page("Layout", OptionPanels.ReconstructionPanel);
-                Choice(p, "Reconstruction mode:", new[] { Item("Fixed layout", ReconstructionMode.FixedLayout), Item("Reflowable layout", ReconstructionMode.ReflowableLayout), Item("Proportional layout", ReconstructionMode.ProportionalLayout) }, o.ReconstructionMode, v => o.ReconstructionMode = v, "ReconstructionMode");
-                Check(p, "Detect tables", o.DetectTables, v => o.DetectTables = v, "DetectTables");
-                Check(p, "Detect lists", o.DetectLists, v => o.DetectLists = v, "DetectLists");
-                Check(p, "Keep text with a background colour", o.KeepBackgroundColorText, v => o.KeepBackgroundColorText = v, "KeepBackgroundColorText");
-                Check(p, "Keep invisible text", o.KeepInvisibleText, v => o.KeepInvisibleText = v, "KeepInvisibleText");
-                Check(p, "Rotate pages automatically", o.AutoRotate, v => o.AutoRotate = v, "AutoRotate");
-                Check(p, "Convert graphics to images", o.VectorsAsImages, v => o.VectorsAsImages = v, "VectorsAsImages");
+                Choice(p, "Reconstruction mode:", new[] { Item("Fixed layout", ReconstructionMode.FixedLayout), Item("Reflowable layout", ReconstructionMode.ReflowableLayout), Item("Proportional layout", ReconstructionMode.ProportionalLayout) }, options.ReconstructionMode, v => options.ReconstructionMode = v, "ReconstructionMode");
+                Check(p, "Detect tables", options.DetectTables, v => options.DetectTables = v, "DetectTables");
+                Check(p, "Detect lists", options.DetectLists, v => options.DetectLists = v, "DetectLists");
+                Check(p, "Keep text with a background colour", options.KeepBackgroundColorText, v => options.KeepBackgroundColorText = v, "KeepBackgroundColorText");
+                Check(p, "Keep invisible text", options.KeepInvisibleText, v => options.KeepInvisibleText = v, "KeepInvisibleText");
+                Check(p, "Rotate pages automatically", options.AutoRotate, v => options.AutoRotate = v, "AutoRotate");
+                Check(p, "Convert graphics to images", options.VectorsAsImages, v => options.VectorsAsImages = v, "VectorsAsImages");
             }
             if (visible.HasFlag(OptionPanels.AddInPanel))
             {
@@ -344,7 +344,7 @@ namespace BelsaTra.App.Options
 
         private void WordFormat(FlowLayoutPanel page)
         {
-            Choice(page, "Word format:", new[] { Item("Word document (.docx)", WordDocumentType.DocX), Item("Rich Text Format (.rtf)", WordDocumentType.Rtf) }, o.WordDocType, v => o.WordDocType = v, "WordDocType");
+            Choice(page, "Word format:", new[] { Item("Word document (.docx)", WordDocumentType.DocX), Item("Rich Text Format (.rtf)", WordDocumentType.Rtf) }, options.WordDocType, v => options.WordDocType = v, "WordDocType");
         }
 
         private void Browse()
@@ -361,12 +361,12 @@ namespace BelsaTra.App.Options
         private void StoreFolder()
         {
             string path = sourceFolder.Checked ? "" : folder.Text.Trim();
-            o.CurrentSelectedFolder = path;
+            options.CurrentSelectedFolder = path;
             if (path.Length > 0)
             {
-                o.TargetFolderList.RemoveAll(f => string.Equals(f, path, StringComparison.OrdinalIgnoreCase));
-                o.TargetFolderList.Insert(0, path);
-                o.TargetFolderList.RemoveRange(Math.Min(10, o.TargetFolderList.Count), Math.Max(0, o.TargetFolderList.Count - 10));
+                options.TargetFolderList.RemoveAll(f => string.Equals(f, path, StringComparison.OrdinalIgnoreCase));
+                options.TargetFolderList.Insert(0, path);
+                options.TargetFolderList.RemoveRange(Math.Min(10, options.TargetFolderList.Count), Math.Max(0, options.TargetFolderList.Count - 10));
             }
         }
 
@@ -379,7 +379,7 @@ namespace BelsaTra.App.Options
                 return false;
             }
             store.ForEach(a => a());
-            o.IsModified = true;
+            options.IsModified = true;
             return true;
         }
     }

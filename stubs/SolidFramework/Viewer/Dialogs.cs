@@ -160,7 +160,7 @@ namespace SolidFramework.Forms
         private readonly ProgressBar bar = new ProgressBar { Dock = DockStyle.Top, Height = 22, Maximum = 100 };
         private readonly Label label = new Label { Dock = DockStyle.Top, Height = 24, TextAlign = ContentAlignment.MiddleLeft };
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-        private JobProcessor jobs;
+        private JobProcessor processor;
         private volatile bool finished;
         private volatile int maximum = 100, position;
 
@@ -178,7 +178,7 @@ namespace SolidFramework.Forms
             {
                 Cancelled = true;
                 finished = true;
-                jobs?.Cancel();
+                processor?.Cancel();
             };
             Controls.Add(cancel);
             Controls.Add(bar);
@@ -192,7 +192,7 @@ namespace SolidFramework.Forms
 
         public void SetProgressByMultipleJobs(JobProcessor processor)
         {
-            jobs = processor;
+            this.processor = processor;
         }
 
         public void Finished()
@@ -241,18 +241,18 @@ namespace SolidFramework.Forms
 
         private void Poll()
         {
-            if (jobs != null)
+            if (processor != null)
             {
-                maximum = Math.Max(1, jobs.SubmittedCount);
-                position = jobs.CompletedCount;
-                finished |= jobs.CompletedCount >= jobs.SubmittedCount && !jobs.Running;
+                maximum = Math.Max(1, processor.SubmittedCount);
+                position = processor.CompletedCount;
+                finished |= processor.CompletedCount >= processor.SubmittedCount && !processor.Running;
             }
             if (bar.Style != ProgressBarStyle.Marquee)
             {
                 bar.Maximum = maximum;
                 bar.Value = Math.Max(0, Math.Min(position, maximum));
             }
-            label.Text = jobs != null ? jobs.CompletedCount + " of " + jobs.SubmittedCount + " done" : string.Empty;
+            label.Text = processor != null ? processor.CompletedCount + " of " + processor.SubmittedCount + " done" : string.Empty;
             if (finished && Visible)
             {
                 timer.Stop();
